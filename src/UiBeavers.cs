@@ -119,7 +119,7 @@ public class UiBeavers : UiInterface
 	{
 		float aspectRatio = (float)Screen.width / (float)Screen.height;
 
-		if(_AspectRatio == UiAspectRatio.AspectRatio_4x3 && aspectRatio >= 1.6)	
+		if(_AspectRatio == UiAspectRatio.AspectRatio_3x2 && aspectRatio >= 1.6)	
 		{
 			Destroy(this.gameObject);
 		}		

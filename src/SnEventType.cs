@@ -1,0 +1,7 @@
+/// <summary>
+/// Kill: the channel's clip ended, was stopped or was taken by a sound of higher priority.
+/// </summary>
+public enum SnEventType
+{
+	Kill
+}
