@@ -51,7 +51,7 @@ public class Prefabs
         {
             b._ExplosionForce = 20; b._ExplosionRadius = 4; b._BlastParticles = Blast; b._BlastParticlePriority = 3;
         }));
-        Rabbit = Asset(() => Ammo<RabbitAmmo>("PfRabbit", AmmoType.RABBIT, r => { r._SmallRabbit = SmallRabbit; r._RabbitVelocityForLaunch = 8; }));
+        Rabbit = Asset(() => Ammo<RabbitAmmo>("PfRabbit", AmmoType.RABBIT, r => { r._SmallRabbit = SmallRabbit; r._RabbitVelocityForLaunch = 8; r._SmallRabbitFirePos = new Vector3(0, -0.8f, 0); }));
         Skunk = Asset(() => Ammo<SkunkAmmo>("PfSkunk", AmmoType.SKUNK, s => { s._ReleaseParticles = Stink; s._ReleaseParticlePriority = 2; }));
         FlySquirrel = Asset(() =>
         {

@@ -1207,7 +1207,7 @@ public class UiBeavers : UiInterface
 		}
 		else
 		{
-			ProcessClicked(backItem);
+			mMenuSelect.ProcessClicked(backItem);
 		}
 	}
 	

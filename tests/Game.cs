@@ -10,8 +10,15 @@ using Xunit;
 public class Game : IDisposable
 {
     public readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+    /// <summary>What the game and the stand-ins printed.</summary>
+    public readonly StringWriter Output = new StringWriter();
+    readonly TextWriter mConsole = Console.Out;
 
-    public Game(string user = Host.DEFAULT_USER) { Start(user); }
+    public Game(string user = Host.DEFAULT_USER)
+    {
+        Console.SetOut(Output);
+        Start(user);
+    }
 
     /// <summary>Starts the game again on the same save, as the next start of the app.</summary>
     public void Start(string user = Host.DEFAULT_USER)
@@ -24,6 +31,7 @@ public class Game : IDisposable
     public void Dispose()
     {
         Host.Stop();
+        Console.SetOut(mConsole);
         Assert.Empty(Engine.Exceptions);
         Engine.Reset();
         IABAndroid.AnswerPaid(false);
@@ -31,6 +39,14 @@ public class Game : IDisposable
     }
 
     public void Run(params string[] lines) { foreach (string line in lines) { Program.Run(line); } }
+
+    /// <summary>Runs the commands and returns what they printed.</summary>
+    public string Printed(params string[] lines)
+    {
+        int start = Output.GetStringBuilder().Length;
+        Run(lines);
+        return Output.ToString().Substring(start);
+    }
 
     public bool Shows(string draw)
     {
