@@ -133,7 +133,7 @@ public static class Levels
 
         GameObject path = Obj("LogPath", Vector3.zero, root);
         Obj("P0", new Vector3(44, 6, 0), path);
-        Obj("P1", new Vector3(44, 1.6f, 0), path);
+        Obj("P1", new Vector3(44, 0.9f, 0), path);
         GameObject stack = Obj("WoodStack", new Vector3(44, 0.5f, 0), root);
         Body(stack, true);
         Box(stack, new Vector3(2, 1, 1));

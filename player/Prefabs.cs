@@ -55,13 +55,13 @@ public class Prefabs
         Skunk = Asset(() => Ammo<SkunkAmmo>("PfSkunk", AmmoType.SKUNK, s => { s._ReleaseParticles = Stink; s._ReleaseParticlePriority = 2; }));
         FlySquirrel = Asset(() =>
         {
-            GameObject go = Ammo<SquirrelAmmo>("PfFlySquirrel", AmmoType.SQUIREL, s => { s._ReleaseParticles = SpeedTrail; s._ForceOnUp = 10; s._ForceOnDown = 8; });
+            GameObject go = Ammo<SquirrelAmmo>("PfFlySquirrel", AmmoType.SQUIREL, s => { s._ReleaseParticles = SpeedTrail; s._ForceOnUp = 20; s._ForceOnDown = 16; });
             go.rigidbody.isKinematic = false;
             return go;
         });
         Squirrel = Asset(() => Ammo<SquirrelAmmo>("PfSquirrel", AmmoType.SQUIREL, s =>
         {
-            s._FlySquirrelObj = FlySquirrel; s._ReleaseParticles = SpeedTrail; s._ForceOnUp = 10; s._ForceOnDown = 8;
+            s._FlySquirrelObj = FlySquirrel; s._ReleaseParticles = SpeedTrail; s._ForceOnUp = 20; s._ForceOnDown = 16;
         }));
         Moose = Asset(() => Ammo<BeaverAmmunition>("PfMoose", AmmoType.MOOSE, null, 2f));
         MooseStand = Asset(() =>

@@ -60,6 +60,19 @@ public class Game : IDisposable
         return go != null ? go.GetComponent<T>() : null;
     }
 
+    /// <summary>The input script's pixel (from the top left) where the camera shows a world point.</summary>
+    public static string At(Vector3 world)
+    {
+        Vector3 v = Camera.main.WorldToViewportPoint(world);
+        return ((int)(v.x * Screen.width)) + " " + ((int)((1 - v.y) * Screen.height));
+    }
+
+    public static GameObject Ammo(string name)
+    {
+        Transform t = GameObject.Find("Ammos").transform.Find(name);
+        return t != null ? t.gameObject : null;
+    }
+
     /// <summary>Play, the chapter, the level; the intro, if it plays, is tapped away and the help closed.</summary>
     public void OpenLevel(int chapter, int level)
     {
