@@ -123,7 +123,11 @@ public static class Levels
         GameObject tnt = Prefabs.Block("TNT", new Vector3(32, 0.51f, 0), new Vector3(1, 1, 1), ObjectType.TNT, 5, "TNTMat", 300, root);
         ObImpact tntImpact = tnt.GetComponent<ObImpact>();
         tntImpact._isExplosive = true; tntImpact._ExplosionForce = 10; tntImpact._ExplosionRadius = 4; tntImpact._BlastParticles = Scenes.Assets.Blast;
-        Prefabs.Block("Cardboard", new Vector3(35, 0.51f, 0), new Vector3(1, 1, 1), ObjectType.CARDBOARD, 5, "CardboardMat", 200, root);
+        GameObject cardboard = Prefabs.Block("Cardboard", new Vector3(35, 0.51f, 0), new Vector3(1, 1, 1), ObjectType.CARDBOARD, 5, "CardboardMat", 200, root);
+        GameObject bonus = Obj("Bonus", new Vector3(35, 2, 0), root);
+        Add<TextMesh>(bonus, t => t.text = "Bonus");
+        Add<ScoreScale>(bonus, b => b.enabled = false);
+        Add<ObDestroy>(cardboard, d => { d._Message = "Bonus"; d._MsgObjs = new[] { bonus }; });
         Enemy("Enemy1", new Vector3(33.5f, 0.51f, 0), root);
 
         GameObject arm = Obj("CraneArm", new Vector3(38, 4, 0), root);
@@ -139,7 +143,6 @@ public static class Levels
         Box(stack, new Vector3(2, 1, 1));
         Add<ObWoodStack>(stack, s => { s._DeltaHeight = 0.5f; s._MaxHeight = 3; });
         Add<ObSaw>(Obj("Saw", new Vector3(44, 7, 0), root), s => { s._Interval = 3; s._WoodLog = Scenes.Assets.WoodLog; s._Stack = stack; s._LogSpline = path.transform; s._Speed = 2; });
-        Add<ObDestroy>(Obj("Sign", new Vector3(36, 3, 0), root), d => d._Message = "");
     }
 
     public static void BuildLevel2_1()

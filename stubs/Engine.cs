@@ -149,38 +149,31 @@ namespace UnityEngine
 
         internal static void QueueDestroy(Object obj) { if (!sDestroyQueue.Contains(obj)) { sDestroyQueue.Add(obj); } }
 
+        /// <summary>Every script of the object and its children gets OnDisable and OnDestroy before any of them is gone.</summary>
         internal static void DestroyNow(Object obj)
         {
             if (obj.mDestroyed) { return; }
             var go = obj as GameObject;
-            if (go != null)
-            {
-                foreach (Transform child in go.transform.mChildren.ToArray()) { DestroyNow(child.gameObject); }
-                foreach (Component c in go.mComponents.ToArray()) { EndComponent(c); }
-                go.mDestroyed = true;
-                go.transform.SetParentRaw(null);
-                sObjects.Remove(go);
-                return;
-            }
             var comp = obj as Component;
-            if (comp != null)
+            bool isObject = !ReferenceEquals(go, null);
+            var parts = new List<Component>();
+            if (isObject) { GameObject.Collect(go, parts, false); } else if (!ReferenceEquals(comp, null)) { parts.Add(comp); }
+            foreach (MonoBehaviour mb in parts.OfType<MonoBehaviour>())
             {
-                EndComponent(comp);
-                comp.mGameObject.mComponents.Remove(comp);
-                return;
+                if (mb.mOnEnableCalled && !mb.mGameObject.mIsAsset) { mb.mOnEnableCalled = false; Call(mb, "OnDisable", false, null); }
             }
-            obj.mDestroyed = true;
-        }
-
-        static void EndComponent(Component c)
-        {
-            var mb = c as MonoBehaviour;
-            if (mb != null && !mb.mGameObject.mIsAsset)
+            foreach (MonoBehaviour mb in parts.OfType<MonoBehaviour>())
             {
-                if (mb.mOnEnableCalled) { mb.mOnEnableCalled = false; Call(mb, "OnDisable", false, null); }
-                if (mb.mAwoken) { Call(mb, "OnDestroy", false, null); }
+                if (mb.mAwoken && !mb.mGameObject.mIsAsset) { Call(mb, "OnDestroy", false, null); }
             }
-            c.mDestroyed = true;
+            foreach (Component c in parts)
+            {
+                c.mDestroyed = true;
+                if (!isObject) { c.mGameObject.mComponents.Remove(c); }
+                else if (c is Transform) { c.mGameObject.mDestroyed = true; sObjects.Remove(c.mGameObject); }
+            }
+            if (isObject) { go.transform.SetParentRaw(null); }
+            else if (ReferenceEquals(comp, null)) { obj.mDestroyed = true; }
         }
 
         internal static void LoadLevel(string name, bool additive)

@@ -147,12 +147,14 @@ public class FlightJobTests
             game.Start();
             game.OpenLevel(1, 2);
             Transform stack = GameObject.Find("WoodStack").transform;
+            Assert.False(GameObject.Find("Bonus").GetComponent<ScoreScale>().enabled);
             float stackY = stack.position.y;
             string printed = game.Printed("drag 380 345 299 404 10", "frames 150");
             Assert.Contains("[audio] play TNTExplosion", printed);
             Assert.Null(GameObject.Find("TNT"));
             Assert.Null(GameObject.Find("Enemy1"));
             Assert.Null(GameObject.Find("Cardboard"));
+            Assert.Null(GameObject.Find("Bonus"));
             Assert.NotNull(GameObject.Find("PfGlassCracked(Clone)"));
             Assert.Equal(0f, GameObject.Find("MetalBox").GetComponent<ObImpact>().pCurrentDamage);
             Assert.True(BeaversManager.pInstance.pIsEnemiesCleared);
