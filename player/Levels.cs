@@ -13,17 +13,20 @@ public static class Levels
             : new[] { Info("Level2_1", false, 1000, 2000, 3000) });
 
         GameObject location = Obj("Location", Vector3.zero);
-        GameObject heli = Obj("HelicopterFloat", new Vector3(20, 14, 5), location);
-        Add<ObFloat>(heli, f => { f._Speed = new Vector3(0, 0.25f, 0); f._Distance = new Vector3(0, 1, 0); });
-        Add<Helicopter>(heli);
         if (chapter == 1)
+        {
+            GameObject heli = Obj("HelicopterFloat", new Vector3(20, 14, 5), location);
+            Add<ObFloat>(heli, f => { f._Speed = new Vector3(0, 0.25f, 0); f._Distance = new Vector3(0, 1, 0); });
+            Add<Helicopter>(heli);
+        }
+        else
         {
             GameObject path = Obj("HelicopterPath", Vector3.zero, location);
             Obj("P0", new Vector3(-10, 16, 8), path);
             Obj("P1", new Vector3(50, 16, 8), path);
-            GameObject heli2 = Obj("HelicopterSpline", new Vector3(-10, 16, 8), location);
-            Add<SplineControl>(heli2, s => { s.SplineObject = path.transform; s.Speed = 2; });
-            Add<Helicopter>(heli2);
+            GameObject heli = Obj("HelicopterSpline", new Vector3(-10, 16, 8), location);
+            Add<SplineControl>(heli, s => { s.SplineObject = path.transform; s.Speed = 2; });
+            Add<Helicopter>(heli);
         }
         for (int i = 0; i < 2; i++)
         {

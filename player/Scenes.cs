@@ -142,7 +142,7 @@ public static class Scenes
         GameObject root = Obj("SoundManager", Vector3.zero);
         foreach (string pool in sPools)
         {
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < (pool == "Ambient_Pool" ? 4 : 2); i++)
             {
                 GameObject channel = Obj(pool + "_" + i, Vector3.zero, root);
                 Add<AudioSource>(channel);
@@ -184,7 +184,7 @@ public static class Scenes
             s._ChainBreak = Snd("ChainBreak", BREAK, 3);
             s._MiscBreak = Snd("MiscBreak", BREAK, 3);
             s._Helicopter = Snd("Helicopter", "AmmoIdleSFX_Pool", 2, 3f);
-            s._MenuAmbient = Snd("MenuAmbient", AMB, 5, 20f);
+            s._MenuAmbient = Snd("MenuAmbient", AMB, 7, 20f);
             s._MachinesPresent = Snd("MachinesPresent", AMB, 6, 4f);
             s._MachinesAbsent = Snd("MachinesAbsent", AMB, 6, 4f);
             s._LunarAmbient = Snd("LunarAmbient", AMB, 5, 30f);

@@ -96,21 +96,33 @@ namespace UnityEngine
                 Vector3 move = body.velocity * dt;
                 Collider[] own = body.gameObject.GetComponentsInChildren<Collider>().Where(x => x.enabled).ToArray();
                 var hits = new List<Tuple<Collider, Collider>>();
-                bool blocked = false;
                 foreach (Collider mine in own)
                 {
                     Bounds moved = mine.bounds;
                     moved.center += move;
                     foreach (Collider other in all)
                     {
-                        if (own.Contains(other) || other.mDestroyed || !moved.Intersects(other.bounds)) { continue; }
-                        hits.Add(Tuple.Create(mine, other));
-                        // A collider it already overlaps (moved into it, or placed in it) does not block.
-                        blocked |= !mine.bounds.Intersects(other.bounds);
+                        if (!own.Contains(other) && !other.mDestroyed && moved.Intersects(other.bounds)) { hits.Add(Tuple.Create(mine, other)); }
                     }
                 }
                 Vector3 velocity = body.velocity;
-                if (blocked) { body.velocity = Vector3.zero; } else { body.transform.position += move; }
+                // A collider it already overlaps (moved into it, or placed in it) does not block; one it
+                // would move into stops it where it touches.
+                Func<float, bool> blocks = f => hits.Any(h =>
+                {
+                    Bounds at = h.Item1.bounds;
+                    at.center += move * f;
+                    return !h.Item1.bounds.Intersects(h.Item2.bounds) && at.Intersects(h.Item2.bounds);
+                });
+                float free = 1;
+                if (blocks(1))
+                {
+                    float lo = 0;
+                    for (int i = 0; i < 10; i++) { float mid = (lo + free) / 2; if (blocks(mid)) { free = mid; } else { lo = mid; } }
+                    free = lo;
+                    body.velocity = Vector3.zero;
+                }
+                body.transform.position += move * free;
                 foreach (var hit in hits)
                 {
                     var key = Key(hit.Item1, hit.Item2);

@@ -79,14 +79,12 @@ public class WorldJobTests
         {
             game.OpenLevel(1, 1);
             Transform floater = GameObject.Find("HelicopterFloat").transform;
-            Transform flyer = GameObject.Find("HelicopterSpline").transform;
             Transform windmill = GameObject.Find("Windmill").transform;
             Transform sign = GameObject.Find("Location").transform.Find("Sign");
-            float floatY = floater.position.y, flyX = flyer.position.x;
+            float floatY = floater.position.y;
             Quaternion turn = windmill.rotation;
             game.Run("frames 20");
             Assert.NotEqual(floatY, floater.position.y);
-            Assert.True(flyer.position.x > flyX);
             Assert.NotEqual(turn, windmill.rotation);
             Vector3 toCamera = CameraPos - sign.position;
             toCamera.y = 0;
@@ -99,6 +97,16 @@ public class WorldJobTests
             game.Run("frames 240", "drag 380 345 300 425 10", "frames 200");
             Assert.True(BeaversManager.pInstance.pIsEnemiesCleared);
             Assert.True(GameObject.Find("Spectator0").animation.IsPlaying("Cheer"));
+
+            PreviewLabs.PlayerPrefs.SetString("Chapter2", "0");
+            game.Start();
+            game.OpenLevel(2, 1);
+            Transform flyer = GameObject.Find("HelicopterSpline").transform;
+            float flyX = flyer.position.x;
+            game.Run("frames 10");
+            Assert.True(flyer.position.x > flyX);
+            game.Run("drag 380 345 314 400 10", "frames 90");
+            Assert.True(BeaversManager.pInstance.pIsLevelEnd);
             Assert.True(flyer.GetComponent<SplineControl>().Speed < 2);
         }
     }
