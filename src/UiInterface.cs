@@ -113,22 +113,7 @@ public class UiInterface : MonoBehaviour
 	/// </summary>
 	public UiItem FindItem(string inName)
 	{
-		foreach(UiItem item in mItems)
-		{
-			if(item.GetName() == inName)
-			{
-				return item;
-			}
-		}
-		foreach(UiItem item in mItems)
-		{
-			UiItem child = item.FindChildItem(inName);
-			if(child != null)
-			{
-				return child;
-			}
-		}
-		return null;
+		return UiItem.FindIn(mItems, inName);
 	}
 
 	public virtual void AddItem(UiItem inItem)

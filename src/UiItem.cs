@@ -105,16 +105,24 @@ public class UiItem
 	/// </summary>
 	public UiItem FindChildItem(string inName)
 	{
-		foreach(UiItem child in mChildItems)
+		return FindIn(mChildItems, inName);
+	}
+
+	/// <summary>
+	/// The item of that name among inItems, else among their children.
+	/// </summary>
+	public static UiItem FindIn(List<UiItem> inItems, string inName)
+	{
+		foreach(UiItem item in inItems)
 		{
-			if(child.GetName() == inName)
+			if(item.GetName() == inName)
 			{
-				return child;
+				return item;
 			}
 		}
-		foreach(UiItem child in mChildItems)
+		foreach(UiItem item in inItems)
 		{
-			UiItem found = child.FindChildItem(inName);
+			UiItem found = item.FindChildItem(inName);
 			if(found != null)
 			{
 				return found;
