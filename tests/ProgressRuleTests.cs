@@ -145,6 +145,9 @@ public class ProgressRuleTests
             Assert.Equal(180000, Prefs.GetInt("Points1Malice"));
             Assert.Single(System.Array.FindAll(game.Output.ToString().Split('\n'), l => l.StartsWith("[openfeint] achievement ach_Points100k")));
             a.UpdateCreditViewAch();
+            game.Run("frametime 1", "frames 3590");
+            Assert.False(Prefs.HasKey("RealPlayeralice"));
+            Assert.Contains("[openfeint] achievement ach_RealPlayer 100%", game.Printed("frames 20"));
 
             game.Start("");
             ABAchievementManager.pInstance.UpdateCreditViewAch();
