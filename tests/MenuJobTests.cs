@@ -95,6 +95,7 @@ public class MenuJobTests
             Assert.Equal(11000, PreviewLabs.PlayerPrefs.GetInt("Chapter1_Level_1"));
             Assert.Equal(11000, PreviewLabs.PlayerPrefs.GetInt("Chapter1_TotalScore"));
             Assert.Equal(3, PreviewLabs.PlayerPrefs.GetInt("Chapter1_StarsCount"));
+            Assert.Contains("[openfeint] score 11000 to leaderboard LB_Chapter1", game.Output.ToString());
             Assert.Contains("[scene] add Level1_2", game.Printed("tap 610 470", "frames 5"));
         }
     }
@@ -241,14 +242,11 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void TheOpenFeintButtonOpensItsDashboardAndTheLevelEndPostsTheScore()
+    public void TheOpenFeintButtonOpensItsDashboard()
     {
         using (var game = new Game())
         {
             Assert.Contains("[openfeint] dashboard leaderboards", game.Printed("tap 900 60", "frames 2"));
-            game.OpenLevel(1, 1);
-            game.WinLevel1_1();
-            Assert.Contains("[openfeint] score 11000 to leaderboard LB_Chapter1", game.Output.ToString());
         }
     }
 
