@@ -17,11 +17,6 @@ public class UiToggleButton : UiButton
 		mIsStateUp = inStateUp;
 	}
 
-	public bool IsStateUp()
-	{
-		return mIsStateUp;
-	}
-
 	protected override GUIStyleState GetStyleState()
 	{
 		if(mItemInfo._Skin == null)

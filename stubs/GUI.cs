@@ -8,41 +8,26 @@ namespace UnityEngine
     public class GUIStyleState
     {
         public Texture2D background;
-        public Color textColor = Color.white;
     }
 
     public class GUIStyle
     {
         public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState();
-        public Font font;
-        public int fontSize;
-        public string name = "";
     }
 
     public class GUISkin : Object
     {
         public GUIStyle button = new GUIStyle();
         public GUIStyle label = new GUIStyle();
-        public GUIStyle box = new GUIStyle();
-        public Font font;
-    }
-
-    public class GUIContent
-    {
-        public string text;
-        public Texture image;
-        public GUIContent(string text) { this.text = text; }
-        public GUIContent(Texture image) { this.image = image; }
     }
 
     public static class GUI
     {
-        public static int depth;
         /// <summary>False: controls are drawn but take no input.</summary>
         public static bool enabled = true;
         static bool sUsed;
 
-        internal static void BeginFrame() { depth = 0; enabled = true; sUsed = false; }
+        internal static void BeginFrame() { enabled = true; sUsed = false; }
 
         static void Record(string kind, Rect rect, string text, Texture tex)
         {

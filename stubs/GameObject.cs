@@ -153,6 +153,5 @@ namespace UnityEngine
         internal bool mAwoken, mStarted, mOnEnableCalled;
         public bool useGUILayout = true;
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -6,7 +6,7 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None, Escape, Menu }
+    public enum KeyCode { None, Escape }
 
     public struct Touch
     {

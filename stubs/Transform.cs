@@ -69,12 +69,6 @@ namespace UnityEngine
             set { mLocalRotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 local = mLocalPosition + mLocalRotation * Vector3.Scale(localScale, p);
