@@ -157,10 +157,11 @@ public static class Levels
 
     public static void BuildIntro()
     {
-        GameObject clip = Obj("IntroClip", Vector3.zero);
+        GameObject stuff = Obj("IntroSceneStuff", Vector3.zero);
+        Look(stuff, "IntroMat");
+        GameObject clip = Obj("IntroClip", Vector3.zero, stuff);
         Animation anim = Anim(clip, "Intro", 5f, WrapMode.Once);
         anim.clip = anim.clips[0];
         Add<IntroClipManager>(clip, m => m._IntroAnimName = "Intro");
-        Look(Obj("IntroSceneStuff", Vector3.zero), "IntroMat");
     }
 }

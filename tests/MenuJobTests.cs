@@ -77,6 +77,13 @@ public class MenuJobTests
             printed = game.Printed("frames 50");
             Assert.Null(GameObject.Find("IntroClip"));
             Assert.Contains("[scene] add Level1_1", printed);
+
+            // Chosen again from the loaded chapter: the intro plays again and goes with its manager.
+            game.Run("tap 735 125", "frames 120", "key Escape", "frames 10", "key Escape", "frames 15",
+                "tap 160 290", "frames 15", "tap 180 200", "frames 30", "tap 480 320", "frames 125");
+            Assert.Null(GameObject.Find("IntroClip"));
+            game.WinLevel1_1();
+            Assert.True(game.Shows("\"Score:\\n11000\""));
         }
     }
 
