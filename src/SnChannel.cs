@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// One sound channel, an AudioSource in the pool named _Pool. The static Play picks a free channel
-/// of the named pool, else takes the one playing at the lowest priority below the new sound's. The
-/// owner passed to Play gets OnSnEvent (Kill) when its clip ends or is stopped.
+/// of the named pool, else takes the one playing at the lowest priority below the new sound's; with
+/// inForce it takes the one of lowest priority all the same. The channel does not loop unless the
+/// caller sets pLoop. The owner passed to Play gets OnSnEvent (Kill) when its clip ends or is stopped.
 /// </summary>
 public class SnChannel : MonoBehaviour, SnIChannel
 {
@@ -94,17 +95,17 @@ public class SnChannel : MonoBehaviour, SnIChannel
 		return newPool;
 	}
 
-	public static SnIChannel Play(AudioClip inClip, string inPool, bool inLoop)
+	public static SnIChannel Play(AudioClip inClip, string inPool, bool inForce)
 	{
-		return Play(inClip, inPool, 0, inLoop, null);
+		return Play(inClip, inPool, 0, inForce, null);
 	}
 
-	public static SnIChannel Play(AudioClip inClip, string inPool, int inPriority, bool inLoop)
+	public static SnIChannel Play(AudioClip inClip, string inPool, int inPriority, bool inForce)
 	{
-		return Play(inClip, inPool, inPriority, inLoop, null);
+		return Play(inClip, inPool, inPriority, inForce, null);
 	}
 
-	public static SnIChannel Play(AudioClip inClip, string inPool, int inPriority, bool inLoop, GameObject inOwner)
+	public static SnIChannel Play(AudioClip inClip, string inPool, int inPriority, bool inForce, GameObject inOwner)
 	{
 		Pool pool = GetPool(inPool, false);
 		if(pool == null || inClip == null)
@@ -123,12 +124,12 @@ public class SnChannel : MonoBehaviour, SnIChannel
 				target = channel;
 				break;
 			}
-			if(channel.mPriority < inPriority && (target == null || channel.mPriority < target.mPriority))
+			if(target == null || channel.mPriority < target.mPriority)
 			{
 				target = channel;
 			}
 		}
-		if(target == null)
+		if(target == null || (target.mIsPlaying && !inForce && target.mPriority >= inPriority))
 		{
 			return null;
 		}
@@ -136,14 +137,14 @@ public class SnChannel : MonoBehaviour, SnIChannel
 		{
 			target.Stop();
 		}
-		target.PlayClip(inClip, inPriority, inLoop, inOwner);
+		target.PlayClip(inClip, inPriority, inOwner);
 		return target;
 	}
 
-	private void PlayClip(AudioClip inClip, int inPriority, bool inLoop, GameObject inOwner)
+	private void PlayClip(AudioClip inClip, int inPriority, GameObject inOwner)
 	{
 		mSource.clip = inClip;
-		mSource.loop = inLoop;
+		mSource.loop = false;
 		mSource.Play();
 		mPriority = inPriority;
 		mOwner = inOwner;

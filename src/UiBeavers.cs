@@ -1207,7 +1207,7 @@ public class UiBeavers : UiInterface
 		}
 		else
 		{
-			mMenuSelect.ProcessClicked(backItem);
+			ProcessClicked(backItem);
 		}
 	}
 	

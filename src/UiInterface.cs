@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// A screen of UI items described by the serialized item infos. Awake calls Initialize, so an
 /// interface is usable right after Instantiate. OnGUI draws the visible items by priority at _Pos and
-/// hands a clicked item to ProcessClicked. While an interface is exclusive only it takes input.
+/// hands a clicked item to ProcessClicked, which hands a click on the interface's own item on to the
+/// menus on its object. While an interface is exclusive only it takes input.
 /// </summary>
 public class UiInterface : MonoBehaviour
 {
@@ -25,6 +26,8 @@ public class UiInterface : MonoBehaviour
 	private bool mIsSliding;
 	private bool mIsSlidingIn;
 
+	// The click being handed between an interface and a menu on its object, so it does not come back.
+	protected static UiItem mHandedItem;
 	private static UiInterface mExclusiveInterface;
 	private static Texture mExclusiveMask;
 
@@ -102,6 +105,16 @@ public class UiInterface : MonoBehaviour
 
 	public virtual void ProcessClicked(UiItem item)
 	{
+		if(item == mHandedItem)
+		{
+			return;
+		}
+		mHandedItem = item;
+		foreach(UiMenu menu in GetComponents<UiMenu>())
+		{
+			menu.ProcessClicked(item);
+		}
+		mHandedItem = null;
 	}
 
 	public virtual void SlideInEnd()

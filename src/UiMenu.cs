@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// An interface that lays its added items out in the menu rect, by rows or by columns, one item rect
-/// apart. It draws relative to the interface on the same object, and hands every click on to it.
+/// apart. It draws relative to the interface on the same object, and hands its own items' clicks on
+/// to it.
 /// </summary>
 public class UiMenu : UiInterface
 {
@@ -65,10 +66,11 @@ public class UiMenu : UiInterface
 
 	public override void ProcessClicked(UiItem item)
 	{
-		base.ProcessClicked(item);
-		if(mParentInterface != null)
+		if(mParentInterface != null && item != mHandedItem)
 		{
+			mHandedItem = item;
 			mParentInterface.ProcessClicked(item);
+			mHandedItem = null;
 		}
 	}
 }

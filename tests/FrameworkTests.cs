@@ -14,7 +14,7 @@ public class Recorder : UiInterface
 public class FrameworkTests
 {
     [Fact]
-    public void PlayTakesAFreeChannelThenOneOfLowerPriorityElseNoneAndTellsTheOwner()
+    public void PlayTakesAFreeChannelThenOneOfLowerPriorityElseNoneUnlessForcedAndTellsTheOwner()
     {
         using (var game = new Game())
         {
@@ -26,6 +26,7 @@ public class FrameworkTests
             Assert.Same(low, SnChannel.Play(new AudioClip("Middle", 5), "GameSFX_Pool", 2, false));
             Assert.Equal(new[] { "Kill Low" }, owner.mEvents);
             Assert.Null(SnChannel.Play(new AudioClip("Lowest", 1), "GameSFX_Pool", 1, false));
+            Assert.Same(low, SnChannel.Play(new AudioClip("Forced", 1), "GameSFX_Pool", 1, true));
             Assert.Null(SnChannel.Play(new AudioClip("Nowhere", 1), "NoSuch_Pool", 9, false));
             game.Run("frames 160");
             Assert.Equal(new[] { "Kill Low", "Kill High" }, owner.mEvents);

@@ -123,7 +123,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void ThePauseMenuKeepsTheMusicToggleForTheNextStart()
+    public void ThePauseMenuAndTheMainMenuSettingsKeepTheSoundTogglesForTheNextStart()
     {
         using (var game = new Game())
         {
@@ -138,6 +138,13 @@ public class MenuJobTests
             game.Start();
             Assert.False(BeaversSoundManager.pInstance.pIsMusicOn);
             Assert.True(BeaversSoundManager.pInstance.pIsSFXOn);
+
+            game.Run("tap 60 580", "frames 3", "tap 260 580", "frames 3");
+            Assert.Equal("0,0,", PlayerPrefs.GetString("SoundStatus"));
+            Assert.True(GameObject.Find("GameSFX_Pool_0").GetComponent<AudioSource>().mute);
+            game.Start();
+            game.Run("tap 60 580", "frames 3");
+            Assert.True(game.Shows("<MusicOff>") && game.Shows("<SFXOff>"));
         }
     }
 
