@@ -32,7 +32,8 @@ public static class Levels
         {
             GameObject fan = Obj("Spectator" + i, new Vector3(12 + 2 * i, 0.5f, 6), location);
             Anim(fan, "Cheer", 1f, WrapMode.Once);
-            Obj("Head", Vector3.zero, Obj("HeadAim", Vector3.zero, Obj("Root", Vector3.zero, Obj("MainRoot", Vector3.zero, fan))));
+            Vector3 at = fan.transform.position;
+            Obj("Head", at + Vector3.up, Obj("HeadAim", at, Obj("Root", at, Obj("MainRoot", at, fan))));
             Add<Spectator>(fan, s => s._CelebrateAnim = "Cheer");
         }
         Add<ObFaceAvatarCamera180>(Obj("Sign", new Vector3(8, 3, 4), location));
@@ -125,7 +126,8 @@ public static class Levels
         glassImpact._DamageLevels = new[] { Damage(5, 100, prefab: Scenes.Assets.GlassCracked) };
         GameObject tnt = Prefabs.Block("TNT", new Vector3(32, 0.51f, 0), new Vector3(1, 1, 1), ObjectType.TNT, 5, "TNTMat", 300, root);
         ObImpact tntImpact = tnt.GetComponent<ObImpact>();
-        tntImpact._isExplosive = true; tntImpact._ExplosionForce = 10; tntImpact._ExplosionRadius = 4; tntImpact._BlastParticles = Scenes.Assets.Blast;
+        tntImpact._isExplosive = true; tntImpact._ExplosionForce = 10; tntImpact._ExplosionRadius = 4; tntImpact._BlastParticles = Scenes.Assets.Blast; tntImpact._BlastParticlePriority = 3;
+        Prefabs.Block("WoodenLogs", new Vector3(30.5f, 0.51f, 0), new Vector3(1, 1, 1), ObjectType.WOODENLOG, 5, "WoodenLogsMat", 200, root);
         GameObject cardboard = Prefabs.Block("Cardboard", new Vector3(35, 0.51f, 0), new Vector3(1, 1, 1), ObjectType.CARDBOARD, 5, "CardboardMat", 200, root);
         GameObject bonus = Obj("Bonus", new Vector3(35, 2, 0), root);
         Add<TextMesh>(bonus, t => t.text = "Bonus");

@@ -15,12 +15,12 @@ public class Prefabs
     {
         TrailDot = Asset(() => Obj("PfTrailDot", Vector3.zero));
         PowerTrailDot = Asset(() => Obj("PfPowerTrailDot", Vector3.zero));
-        Smoke = Asset(() => Obj("PfSmoke", Vector3.zero));
-        Feathers = Asset(() => Obj("PfFeathers", Vector3.zero));
-        Blast = Asset(() => Obj("PfBlast", Vector3.zero));
-        Stink = Asset(() => Obj("PfStink", Vector3.zero));
-        SpeedTrail = Asset(() => Obj("PfSpeedTrail", Vector3.zero));
-        Splinters = Asset(() => Obj("PfSplinters", Vector3.zero));
+        Smoke = Asset(() => Particle("PfSmoke"));
+        Feathers = Asset(() => Particle("PfFeathers"));
+        Blast = Asset(() => Particle("PfBlast"));
+        Stink = Asset(() => Particle("PfStink"));
+        SpeedTrail = Asset(() => Particle("PfSpeedTrail"));
+        Splinters = Asset(() => Particle("PfSplinters"));
         Launcher = Asset(MakeLauncher);
         GhostTail = Asset(() =>
         {
@@ -120,6 +120,15 @@ public class Prefabs
     }
 
     static GameObject Asset(System.Func<GameObject> build) { return Engine.BuildAsset(build); }
+
+    /// <summary>A one-shot particle effect that removes itself once its particles are gone.</summary>
+    static GameObject Particle(string name)
+    {
+        GameObject go = Obj(name, Vector3.zero);
+        Add<ParticleEmitter>(go, e => e.maxEnergy = 2f);
+        Add<ParticleAnimator>(go, a => a.autodestruct = true);
+        return go;
+    }
 
     static GameObject LoadingScreen(string name, string texture)
     {

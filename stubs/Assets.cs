@@ -1,6 +1,7 @@
 // Stand-in for Unity's assets and renderers as plain data: textures are blank placeholders named
 // after their use, materials hold a color and textures, Renderer.materials gives instances named
-// "NAME (Instance)", text components hold their text. Nothing is drawn.
+// "NAME (Instance)", text components hold their text, a one-shot particle emitter's particles live
+// maxEnergy seconds and an autodestruct particle animator then removes its object. Nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -76,4 +77,19 @@ namespace UnityEngine
     }
 
     public class GUITexture : Behaviour { public Texture texture; }
+
+    public class ParticleEmitter : Component
+    {
+        public float maxEnergy = 1f;
+        float mAge;
+
+        internal void Advance(float dt)
+        {
+            mAge += dt;
+            ParticleAnimator animator = gameObject.GetComponent<ParticleAnimator>();
+            if (mAge >= maxEnergy && animator != null && animator.autodestruct) { Destroy(gameObject); }
+        }
+    }
+
+    public class ParticleAnimator : Component { public bool autodestruct; }
 }

@@ -268,6 +268,7 @@ namespace UnityEngine
                 {
                     if (c is Animation) { ((Animation)c).Advance(Time.deltaTime); }
                     if (c is AudioSource) { ((AudioSource)c).Advance(FrameTime); }
+                    if (c is ParticleEmitter) { ((ParticleEmitter)c).Advance(Time.deltaTime); }
                 }
             }
             foreach (Camera cam in sObjects.Where(Live).Select(g => g.camera).Where(c => c != null && c.enabled).ToArray())

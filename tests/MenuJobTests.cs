@@ -246,12 +246,15 @@ public class MenuJobTests
             Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("UnlockBeehivealice"));
             game.Run("drag 380 345 321 404 10", "frames 30");
             Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("AnimalTosseralice"));
+            PreviewLabs.PlayerPrefs.SetString("Chapter1", "0,0");
             PreviewLabs.PlayerPrefs.Flush();
 
             game.Start("bob");
-            game.OpenLevel(1, 1);
+            game.OpenLevel(1, 2);
             Assert.Equal(2, Lines(game.Output.ToString(), "[openfeint] achievement ach_UnlockBeehive").Length);
             Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("UnlockBeehivebob"));
+            game.Run("drag 380 345 299 404 10", "frames 150");
+            Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("SmashWoodenLogsbob"));
         }
     }
 

@@ -149,8 +149,10 @@ public class FlightJobTests
             Transform stack = GameObject.Find("WoodStack").transform;
             Assert.False(GameObject.Find("Bonus").GetComponent<ScoreScale>().enabled);
             float stackY = stack.position.y;
-            string printed = game.Printed("drag 380 345 299 404 10", "frames 150");
-            Assert.Contains("[audio] play TNTExplosion", printed);
+            string printed = game.Printed("drag 380 345 299 404 10");
+            for (int i = 0; i < 150 && !printed.Contains("[audio] play TNTExplosion"); i++) { printed += game.Printed("frames 1"); }
+            Assert.NotNull(GameObject.Find("PfBlast(Clone)"));
+            printed += game.Printed("frames 150");
             Assert.Null(GameObject.Find("TNT"));
             Assert.Null(GameObject.Find("Enemy1"));
             Assert.Null(GameObject.Find("Cardboard"));

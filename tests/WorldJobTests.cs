@@ -57,7 +57,7 @@ public class WorldJobTests
     }
 
     [Fact]
-    public void ParticlesAreCreatedByPriorityUpToTheCapAndTheLowestIsDropped()
+    public void ParticlesAreCreatedByPriorityUpToTheCapTheLowestIsDroppedAndTheyEnd()
     {
         using (var game = new Game())
         {
@@ -69,6 +69,9 @@ public class WorldJobTests
             game.Run("frames 1");
             Assert.True(made[2] == null);
             Assert.True(made[0] != null && made[1] != null && made[3] != null && made[4] != null && made[5] != null);
+            game.Run("frames 150");
+            Assert.True(made.TrueForAll(p => p == null));
+            Assert.NotNull(PrParticleManager.pInstance.CreateParticle(prefab, 0, Vector3.zero));
         }
     }
 
@@ -92,6 +95,7 @@ public class WorldJobTests
 
             game.Run("drag 380 345 321 404 10", "frames 20");
             Transform head = GameObject.Find("Spectator0").transform.Find("MainRoot/Root/HeadAim/Head");
+            Assert.True(Vector3.Distance(head.position, GameObject.Find("Spectator0").transform.position) < 2);
             Vector3 toAmmo = BeaversManager.pInstance._AmmoInFlight.transform.position - head.position;
             Assert.True(Vector3.Angle(head.rotation * Vector3.forward, toAmmo) < 15);
             game.Run("frames 240", "drag 380 345 300 425 10", "frames 200");
