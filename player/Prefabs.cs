@@ -108,9 +108,9 @@ public class Prefabs
             GameObject scroll = Obj("CreditsScroll", Vector3.zero, go);
             Add<UiCreditsScroll>(scroll, s =>
             {
-                s._PlainTextSkin = new GUISkin { name = "PlainText" };
-                s._BoldTextSkin = new GUISkin { name = "BoldText" };
-                s._BoldUnderlineTextSkin = new GUISkin { name = "BoldUnderlineText" };
+                s._PlainTextSkin = new GUISkin { name = "PlainText", label = { normal = { background = Tex("PlainText") } } };
+                s._BoldTextSkin = new GUISkin { name = "BoldText", label = { normal = { background = Tex("BoldText") } } };
+                s._BoldUnderlineTextSkin = new GUISkin { name = "BoldUnderlineText", label = { normal = { background = Tex("BoldUnderlineText") } } };
                 s._ScrollRate = 30f;
             });
             return go;

@@ -368,15 +368,14 @@ public class ABAchievementManager : MonoBehaviour
     {
         int chapterIndex = BeaversManager.pInstance.pChapterSelected;
         int levelIndex = BeaversManager.pInstance.pLevelNumber;     
-        // A chapter holds at most 20 levels; more would overflow this array.
-        int[] starsPerLevel = new int[20];      
-                
-        string levelStarValueString = null;
         bool isGCPlayerId = true;
             
         //for authenticated players on the device
         for(int playerIndex = 0; playerIndex < 2; playerIndex++)
         {
+            // A chapter holds at most 20 levels; more would overflow this array.
+            int[] starsPerLevel = new int[20];      
+            string levelStarValueString = null;
             string uId = null;                    
             if(isGCPlayerId)
             {
@@ -386,8 +385,8 @@ public class ABAchievementManager : MonoBehaviour
             {                
                 uId = pInstance.GetOFPlayerId();
             }
-            // Cleared before the reporting below, so isGCPlayerId is always false there and only
-            // the OpenFeint path reports.
+            // Cleared here so that the next pass reads the OpenFeint id; the reporting below asks
+            // playerIndex which network this pass is.
             isGCPlayerId = false;
             string inKey = null;
             
@@ -410,13 +409,13 @@ public class ABAchievementManager : MonoBehaviour
                 {
                     if (count == levelIndex - 1)
                     {                        
-                        // A replay adds only the difference from the saved stars. For example,
-                        // saved 2 and now 3 adds 1; now 1 adds -1.
+                        // A replay adds only a gain over the saved stars and keeps the best. For
+                        // example, saved 2 and now 3 adds 1; now 1 adds 0 and 2 stays.
                         int previousSavedValue = int.Parse(levelStarValueArray[count]);
-                        incramentValue = starsForScore - previousSavedValue;
+                        incramentValue = System.Math.Max(starsForScore - previousSavedValue, 0);
                         
-                        //Store the current star
-                        starsPerLevel[count] = starsForScore;                          
+                        //Store the best star
+                        starsPerLevel[count] = System.Math.Max(starsForScore, previousSavedValue);                          
                     }
                     else
                     {
@@ -457,7 +456,7 @@ public class ABAchievementManager : MonoBehaviour
                 new ABUpdateAchSet(targetChapAch, incramentValue)
             };
 
-            if (isGCPlayerId)
+            if (playerIndex == 0)
             {                
                 foreach (ABUpdateAchSet achSet in achievementSet)
                 {

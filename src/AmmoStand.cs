@@ -117,8 +117,7 @@ public class AmmoStand : MonoBehaviour
     void PlayIdleAnim()
     {
 		mAmmoAnimation.Play("Idle");		
-		// Starts Idle at a random point, so several stands do not animate in step. The offset is
-		// in seconds although normalizedTime is a fraction.
-		mAmmoAnimation["Idle"].normalizedTime = Random.Range(0.0f, mAmmoAnimation["Idle"].length);
+		// Starts Idle at a random point, so several stands do not animate in step.
+		mAmmoAnimation["Idle"].time = Random.Range(0.0f, mAmmoAnimation["Idle"].length);
     }
 }

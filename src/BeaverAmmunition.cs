@@ -204,11 +204,11 @@ public class BeaverAmmunition : MonoBehaviour
 			
 			if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
 			{
-				// Mobile reads only the first touch; GetTouch(0) needs a touch to be present while
-				// dragging.
+				// Mobile reads only the first touch; a touch the system cancels ends the drag as a
+				// release does, so the next frame, with no touch, does not read one.
 				Touch touch	=	Input.GetTouch(0);
 				mousePos	=	touch.position;
-				isMouseUp	=	(touch.phase == TouchPhase.Ended);
+				isMouseUp	=	(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled);
 			}
 			else
 			{

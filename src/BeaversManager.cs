@@ -823,7 +823,8 @@ public class BeaversManager : MonoBehaviour
     public bool IsNextLevelAvailable()
     {
         bool ret = false;
-        if (IsNextLevelPlayable() && mStarStatusArray[mLevelNumber] >= 0)
+        if (IsNextLevelPlayable() && (mLevelNumber < _Chapters[mChapterSelected]._NumberOfLevels ?
+            mStarStatusArray[mLevelNumber] : GetStars(mChapterSelected + 1, 0)) >= 0)
         {
             ret = true;
         }
@@ -833,7 +834,7 @@ public class BeaversManager : MonoBehaviour
     public bool IsNextLevelPlayable()
     {
         return ((mLevelNumber < _Chapters[mChapterSelected]._NumberOfLevels) || 
-                    _Chapters[mChapterSelected + 1]._NumberOfLevels > 0);
+                    (mChapterSelected + 1 < _Chapters.Length && _Chapters[mChapterSelected + 1]._NumberOfLevels > 0));
     }
     
     public void UpdateScore(int score)
@@ -1087,7 +1088,7 @@ public class BeaversManager : MonoBehaviour
     {
         bool retVal = false;
         if (PreviewLabs.PlayerPrefs.HasKey(_Chapters[chapterNum]._SceneName) &&
-            levelNum > 0 && levelNum < _Chapters[chapterNum]._NumberOfLevels)
+            levelNum > 0 && levelNum <= _Chapters[chapterNum]._NumberOfLevels)
         {
             SetStarStatus(chapterNum);
             mStarStatusArray[levelNum - 1] = 0;
@@ -1378,12 +1379,12 @@ public class BeaversManager : MonoBehaviour
     {
         int chapNum = mChapterSelected;
         int levelNum = mLevelNumber;
-        // Fixed size of 20, so a chapter with more than 20 levels would overflow this buffer.
-        int[] levelsPlayedInfo = new int[20];
-        string infotoSave = null;
         bool isND = true;
         for (int i = 2; i > 0; i--)
         {
+            // Fixed size of 20, so a chapter with more than 20 levels would overflow this buffer.
+            int[] levelsPlayedInfo = new int[20];
+            string infotoSave = null;
             string id = null;
             if (isND)
             {
@@ -1393,8 +1394,8 @@ public class BeaversManager : MonoBehaviour
             {
                 id = ABAchievementManager.pInstance.GetOFPlayerId();
             }
-            // isND is cleared after the id is chosen, so the achievement call below gets false on
-            // both passes.
+            // isND is cleared after the id is chosen, so the next pass reads the OF id; the
+            // achievement call below asks i which network this pass is.
             isND = false;
             string chap = null;
             if (string.IsNullOrEmpty(id))
@@ -1435,7 +1436,7 @@ public class BeaversManager : MonoBehaviour
             
             if (isChapProgressed)
             { 
-                ABAchievementManager.pInstance.UpdateChapterProgressionAchievement(isND, mChapterSelected);
+                ABAchievementManager.pInstance.UpdateChapterProgressionAchievement(i == 2, mChapterSelected);
             }
             PreviewLabs.PlayerPrefs.SetString(chap, infotoSave);
             
@@ -1535,7 +1536,7 @@ public class BeaversManager : MonoBehaviour
         }
         else
         {
-            if (GetStars(mChapterSelected + 1, 0) >= 0)
+            if (mChapterSelected + 1 < _Chapters.Length && GetStars(mChapterSelected + 1, 0) >= 0)
             {
                 starStatus = true;
             }
@@ -1589,7 +1590,7 @@ public class BeaversManager : MonoBehaviour
             {
                 SetStars(mChapterSelected, mLevelNumber, 0);
             }
-            else if ((mChapterSelected + 1) <= _Chapters.Length &&
+            else if ((mChapterSelected + 1) < _Chapters.Length &&
                 _Chapters[mChapterSelected + 1]._NumberOfLevels > 0)
             {
                 SetStarStatus(mChapterSelected + 1);

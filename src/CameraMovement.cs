@@ -782,7 +782,7 @@ public class CameraMovement : MonoBehaviour
 						// never below the structure height.
 						float zoomingMove = (pos.y - ammoLowerPos.y)*Time.deltaTime;						
 						
-						if(camPos.y + moveBy.y < mCamPosToFocusStructure.y)
+						if(camPos.y + zoomingMove < mCamPosToFocusStructure.y)
 						{
 							zoomingMove = 0;
 						}

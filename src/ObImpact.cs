@@ -293,10 +293,11 @@ public class ObImpact : MonoBehaviour
 			if(objMatType == ObjectType.METAL || objMatType == ObjectType.METAL_AND_GLASS)
 			{
 				// Metal plays strength-reduce only when the last damage step advanced a level,
-				// with both flags set.
+				// with both flags set, and clears them so later hits play the plain sound.
 				if(mIsStrengthStatusSet && mIsDamageLevelIncreased)
                 {
                     pObjectState = DestructableState.StrengthReduce;
+                    SetStrengthStatus();
                 }
 			}
 			else
@@ -394,7 +395,7 @@ public class ObImpact : MonoBehaviour
 			}
 			
 			// Sets the strength flags for the next collision sound.
-			SetStrengthStatus();
+			mIsStrengthStatusSet = mIsDamageLevelIncreased = true;
 		}
 		
 		//destroy the object 
@@ -619,8 +620,8 @@ public class ObImpact : MonoBehaviour
 	//so we need current and previous values
 	public void SetStrengthStatus()
 	{
-      // Both flags always flip together, so they always hold the same value: set when a level
-      // rises, cleared by IsStrengthReduce.
+      // Both flags always flip together, so they always hold the same value: set by ReduceLife
+      // when a level rises, and flipped back here once a sound check has used them.
       mIsStrengthStatusSet = !mIsStrengthStatusSet ;
 	  mIsDamageLevelIncreased = !mIsDamageLevelIncreased ;
    	}	

@@ -56,11 +56,12 @@ public class PrParticleManager : MonoBehaviour
         }
 
         // E.g. cap 3 with priorities 5, 3, 1: adding 4 gives 5, 4, 3, 1 and the 1 is destroyed.
-        // Its list entry is dropped only through RemoveParticle.
+        // Its list entry goes at once, so a second particle in the same frame evicts another.
         if (mParticles.Count > _MaxParticles)
         {
             PrParticle aParticle = mParticles[mParticles.Count - 1];
             Destroy(aParticle.gameObject);
+            mParticles.RemoveAt(mParticles.Count - 1);
         }
 
         return outParticle;

@@ -36,9 +36,9 @@ public class DelayedRenderData
 	{
 		mGuitext.text = mText;
 		mGuitext.alignment = mTextAlignment;
-		// Sets the color on the font the GUIText holds now, before the queued font is assigned.
-		mGuitext.font.material.color = mColor;
+		// The queued font is assigned first, so the saved color goes to its material.
 		mGuitext.font = mFont;
+		mGuitext.font.material.color = mColor;
 		
 		UtUtilities.TextRenderTexture(mCam, mGuitext, mInTexture, mBkgTexture);
 		

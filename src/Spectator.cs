@@ -12,8 +12,7 @@ public class Spectator : MonoBehaviour
 	
 	void Start () 
 	{
-		// Looks up a fixed path, not _HeadPath.
-		mHead = gameObject.transform.Find("MainRoot/Root/HeadAim/Head");
+		mHead = gameObject.transform.Find(_HeadPath);
 		
 		// Listed with the manager to receive StopAnim, LevelReset and EnemiesCleared messages, and
 		// removed again in OnDestroy.

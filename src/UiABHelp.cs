@@ -72,12 +72,12 @@ public class UiABHelp : UiInterface
 	{
 		base.Update();
 		
-		// Any queued instruction opens the popup at the next unpaused frame and marks it
-		// automatic.
+		// Any queued instruction opens the popup at the next unpaused frame, marked automatic
+		// first so that it pauses and hides the game menu.
 		if(mHelpTexList.Count > 0 && (!BeaversManager.pInstance.pIsGamePaused))
 		{
-			SetHelpInstrVisibility(true);
 			mIsAutoPopUp = true;
+			SetHelpInstrVisibility(true);
 		}
 	}
 	
@@ -103,13 +103,15 @@ public class UiABHelp : UiInterface
 		}
 		mHelpBkg.SetVisibility(enableItems);
 		mHelpImages.SetVisibility(enableItems);
-		mNextHelpBtn.SetVisibility(mHelpTexList.Count > 1);
+		mHelpInstruction.SetVisibility(enableItems);
+		mNextHelpBtn.SetVisibility(enableItems && mHelpTexList.Count > 1);
 		if(enableItems)
 		{
 			ChangeInstr();
 		}
 		else
 		{
+			mPrevInstrBtn.SetVisibility(false);
 			mInstrCounter = 0;
 			// Closing clears the queue and resets the page, so Update does not reopen the same
 			// pages.

@@ -86,7 +86,7 @@ public class UiCreditsScroll : UiInterface
                     {
                         skin = this._BoldUnderlineTextSkin;
                     }
-                    else if (num5 == 1)
+                    else if (num4 == 1)
                     {
                         skin = this._BoldTextSkin;
                     }

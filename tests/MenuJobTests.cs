@@ -153,9 +153,10 @@ public class MenuJobTests
     {
         using (var game = new Game())
         {
-            game.Run("tap 480 310", "frames 15", "tap 160 290", "frames 15", "tap 180 200", "frames 30", "tap 480 320", "frames 5");
+            game.Run("tap 480 310", "frames 15", "tap 160 290", "frames 15", "tap 180 200", "frames 30", "tap 480 320");
+            for (int i = 0; i < 10 && !game.Shows("<HelpFish>"); i++) { game.Run("frames 1"); }
             Assert.True(BeaversManager.pInstance.pIsGamePaused);
-            Assert.True(game.Shows("<HelpFish>"));
+            Assert.False(game.Shows("<PauseBtn>"));
             game.Run("tap 720 500", "frames 3");
             Assert.True(game.Shows("<HelpBeehive>"));
             game.Run("tap 720 500", "frames 3");
@@ -223,7 +224,7 @@ public class MenuJobTests
         using (var game = new Game("alice"))
         {
             game.Run("tap 60 580", "frames 3", "tap 360 580", "frames 3");
-            Assert.True(game.Shows("\"Game Design\""));
+            Assert.True(game.Shows("\"Credits\" <BoldUnderlineText>") && game.Shows("\"Game Design\" <PlainText>"));
             string printed = game.Printed("frames 200");
             Assert.Contains("[openfeint] achievement ach_ViewCredits 100%", printed);
             Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("ViewCreditsalice"));

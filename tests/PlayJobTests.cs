@@ -15,6 +15,14 @@ public class PlayJobTests
             game.Run("drag 380 345 385 345 5", "frames 5");
             Assert.True(fish.rigidbody.isKinematic);
             Assert.Equal(3, BeaversManager.pInstance.pAmmosCount);
+            Input.SetTouches(new[] { new Touch { position = new Vector2(380, 295), phase = TouchPhase.Began } });
+            Engine.Frame();
+            Input.SetTouches(new[] { new Touch { position = new Vector2(385, 295), phase = TouchPhase.Canceled } });
+            Engine.Frame();
+            Input.SetTouches(new Touch[0]);
+            game.Run("frames 5");
+            Assert.Empty(Engine.Exceptions);
+            Assert.False(BeaversManager.pInstance.pIsAmmunitionDragged);
 
             string printed = game.Printed("drag 380 345 321 404 10");
             Assert.Contains("[audio] play FishLaunch", printed);

@@ -54,6 +54,10 @@ public class ProgressRuleTests
         using (var game = new Game())
         {
             game.OpenLevel(1, 1);
+            ABAchievementManager.pInstance.SetStarProgress(3);
+            ABAchievementManager.pInstance.SetStarProgress(1);
+            Assert.Equal("3,0,", Prefs.GetString("ABChapterStars0player1"));
+            Assert.Equal(3, Prefs.GetInt("Stars25player1"));
             Manager.SetStarStatus(0);
             int earned = 7;
             Manager.UpdateScore(500);

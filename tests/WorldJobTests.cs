@@ -123,9 +123,16 @@ public class WorldJobTests
             GameObject cam = Camera.main.gameObject;
             GUIText text = new GameObject("Label").AddComponent<GUIText>();
             var texture = new RenderTexture("Badge");
+            Font first = text.font, second = new Font("Second");
+            first.material.color = new Color(1, 0, 0, 1);
+            second.material.color = new Color(0, 0, 1, 1);
+            cam.GetComponent<GrTextDelayRenderer>().AddDelayedRender(Camera.main, text, "678", TextAlignment.Left, texture, null);
+            text.font = second;
             cam.GetComponent<GrTextDelayRenderer>().AddDelayedRender(Camera.main, text, "12345", TextAlignment.Center, texture, null);
             Assert.Equal("", text.text);
             game.Run("frames 1");
+            Assert.Equal(new Color(1, 0, 0, 1), first.material.color);
+            Assert.Equal(new Color(0, 0, 1, 1), second.material.color);
             Assert.Equal("12345", text.text);
             Assert.Equal(TextAlignment.Center, text.alignment);
             Assert.Null(Camera.main.targetTexture);
