@@ -120,7 +120,7 @@ public class ABAchievementManager : MonoBehaviour
         UpdateAchievementSet(achievementSet);
     }
   
-    public void UpdateObjectDestoryAch(ObjectType objType)
+    public void UpdateObjectDestroyAch(ObjectType objType)
     {        
         // Object types with no case leave the array empty, so nothing is updated.
         ABUpdateAchSet[] achievementSet = new ABUpdateAchSet[]{ };        
@@ -398,7 +398,7 @@ public class ABAchievementManager : MonoBehaviour
             //Forming the inkey per player
             inKey = "ABChapterStars" + chapterIndex.ToString() + uId;
                                 
-            int incramentValue = 0;
+            int incrementValue = 0;
             ///IF THE CHAPTER STARS EXIST UPDATE THE VALUE OF THE ACTUAL LEVEL            
             if (PreviewLabs.PlayerPrefs.HasKey(inKey))
             {                
@@ -412,7 +412,7 @@ public class ABAchievementManager : MonoBehaviour
                         // A replay adds only a gain over the saved stars and keeps the best. For
                         // example, saved 2 and now 3 adds 1; now 1 adds 0 and 2 stays.
                         int previousSavedValue = int.Parse(levelStarValueArray[count]);
-                        incramentValue = System.Math.Max(starsForScore - previousSavedValue, 0);
+                        incrementValue = System.Math.Max(starsForScore - previousSavedValue, 0);
                         
                         //Store the best star
                         starsPerLevel[count] = System.Math.Max(starsForScore, previousSavedValue);                          
@@ -430,7 +430,7 @@ public class ABAchievementManager : MonoBehaviour
             {                                
                 //The first level of the chapter, where the chap stars dies not exsit
                 starsPerLevel[levelIndex-1] = starsForScore;
-                incramentValue = starsForScore;
+                incrementValue = starsForScore;
                 for (int count = 0; count < BeaversManager.pInstance._Chapters[chapterIndex]._NumberOfLevels; count++)
                 {                    
                     levelStarValueString += starsPerLevel[count].ToString();
@@ -450,10 +450,10 @@ public class ABAchievementManager : MonoBehaviour
             }
             ABUpdateAchSet[] achievementSet = new ABUpdateAchSet[]
             {
-                new ABUpdateAchSet(_25StarsAch, incramentValue),
-                new ABUpdateAchSet(_75StarsAch, incramentValue),
-                new ABUpdateAchSet(_150StarsAch, incramentValue),
-                new ABUpdateAchSet(targetChapAch, incramentValue)
+                new ABUpdateAchSet(_25StarsAch, incrementValue),
+                new ABUpdateAchSet(_75StarsAch, incrementValue),
+                new ABUpdateAchSet(_150StarsAch, incrementValue),
+                new ABUpdateAchSet(targetChapAch, incrementValue)
             };
 
             if (playerIndex == 0)

@@ -8,7 +8,7 @@ public class AmmoSwapPath : MonoBehaviour {
 	bool mIsSwapTriggered;
 	Vector3 mCenter;
 	Transform mObjTransform;
-	GameObject mMessgeObj;
+	GameObject mMessageObj;
 	bool mIsTowardsLaunchPos;
 	
 	// Use this for initialization
@@ -19,11 +19,11 @@ public class AmmoSwapPath : MonoBehaviour {
         mObjTransform = gameObject.transform;
 	}	
 	
-	public void TriggerSwap( Vector3 startPos, Vector3 targetPos, GameObject messgeObj, bool isTowardLaunchPos)
+	public void TriggerSwap( Vector3 startPos, Vector3 targetPos, GameObject messageObj, bool isTowardLaunchPos)
 	{		
 		//Turn on the system		
 		mIsTowardsLaunchPos = isTowardLaunchPos;
-		mMessgeObj = messgeObj;
+		mMessageObj = messageObj;
 		enabled = true;
         mStartPos = startPos;
 		mTargetPos = targetPos;
@@ -40,9 +40,9 @@ public class AmmoSwapPath : MonoBehaviour {
 		if (mIsSwapTriggered)
 		{
 			mElapsedTime += Time.deltaTime;
-			float percenatage = mElapsedTime/ pSwapDuration;			
+			float percentage = mElapsedTime/ pSwapDuration;			
 			//To maintain the balance of slerping height when object moves to the SwapLaunch Point from the TailOfBeaver
-			if (percenatage < 1)
+			if (percentage < 1)
 			{
 				// Lowering the pivot every frame raises and flattens the arc. Because this runs
 				// per frame, the shape depends on frame rate.
@@ -51,7 +51,7 @@ public class AmmoSwapPath : MonoBehaviour {
 				Vector3 relativeStartPos = mStartPos - mCenter;
 				Vector3 relativeTargetPos = mTargetPos - mCenter;				
 				
-				mObjTransform.position = Vector3.Slerp(relativeStartPos, relativeTargetPos, percenatage);
+				mObjTransform.position = Vector3.Slerp(relativeStartPos, relativeTargetPos, percentage);
 				mObjTransform.position += mCenter;
 			}
 			else
@@ -69,7 +69,7 @@ public class AmmoSwapPath : MonoBehaviour {
 	
 				// The message is sent after the final position is set, so the receiver sees the
 				// object already in place.
-				mMessgeObj.SendMessage("SetAmmoOnLaunchStatus", mIsTowardsLaunchPos, SendMessageOptions.DontRequireReceiver);		
+				mMessageObj.SendMessage("SetAmmoOnLaunchStatus", mIsTowardsLaunchPos, SendMessageOptions.DontRequireReceiver);		
 				mIsSwapTriggered = false;
 				enabled = false;
 			}			

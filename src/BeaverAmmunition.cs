@@ -16,7 +16,7 @@ public class BeaverAmmunition : MonoBehaviour
 	private Vector3 	mNewAmmoPos;
 	private Vector3		mousePos;
 	private Vector3		mForceVector;
-	private GameObject[]mPowerIndictorObjArray;
+	private GameObject[]mPowerIndicatorObjArray;
 	
 	private Collider	mAmmoCollider;
 	private Quaternion	mInitialOrientation;
@@ -52,7 +52,7 @@ public class BeaverAmmunition : MonoBehaviour
     public Vector3		pAppliedForce;
 
 	private Animation	mAmmoAnimation;
-	private Transform	mRootTranform;
+	private Transform	mRootTransform;
 	public	bool		pIsAmmoSwitchingPos;
 	private bool		mIsDestroyTimerTriggered;
 	private float		mDestroyTimer;
@@ -100,7 +100,7 @@ public class BeaverAmmunition : MonoBehaviour
         set { mIndexInList = value; }
     }
 
-	public Vector3		pIdlePostion
+	public Vector3		pIdlePosition
     {
 		get { return mIdlePosition;		}
         set { mIdlePosition = value;    }
@@ -131,8 +131,8 @@ public class BeaverAmmunition : MonoBehaviour
 		mAmmoCollider 				= mObjTransform.GetComponentInChildren<Collider>();
 		mAmmoAnimation				= this.gameObject.animation;
         mObjTransform.localEulerAngles   = _DefaultOrientation;
-		mRootTranform				= mObjTransform.Find(_RootName);
-		mInitialOrientation			= mRootTranform.rotation;
+		mRootTransform				= mObjTransform.Find(_RootName);
+		mInitialOrientation			= mRootTransform.rotation;
 		mAmmoRigidBody				= this.gameObject.rigidbody;
 		mTrailRenderer				= this.GetComponentInChildren<TrailRenderer>();
 	}
@@ -146,7 +146,7 @@ public class BeaverAmmunition : MonoBehaviour
 		// dragged.
 		mAmmoRigidBody.isKinematic	= 	true;
 		
-		mPowerIndictorObjArray	= new GameObject[mPowerTrailArrayLength];
+		mPowerIndicatorObjArray	= new GameObject[mPowerTrailArrayLength];
 		mLaunchPosRef			= BeaversManager.pInstance.pBeaverTailTransform;
 		
 		// Only an ammo without a stand reference that is not flying gets the idle offset, swap
@@ -252,13 +252,13 @@ public class BeaverAmmunition : MonoBehaviour
 			{
 				mObjTransform.position = mNewAmmoPos;
 				
-				BeaversManager.pInstance.StrectchTail(mDragInitPos - mObjTransform.position);				
+				BeaversManager.pInstance.StretchTail(mDragInitPos - mObjTransform.position);				
 			}
 			
 			if (isMouseUp)		
 			{
 				MouseUp();
-				CameraMovement.pInstnace.ResetMouseBtn();
+				CameraMovement.pInstance.ResetMouseBtn();
 			}
 		}		
 		
@@ -303,8 +303,8 @@ public class BeaverAmmunition : MonoBehaviour
 	{
         for (int count = 0; count < mPowerTrailArrayLength; count++)
 		{
-			mPowerIndictorObjArray[count]					= (GameObject)Instantiate(BeaversManager.pInstance._PowerTrailObject) as GameObject;
-			mPowerIndictorObjArray[count].transform.parent	= this.gameObject.transform;
+			mPowerIndicatorObjArray[count]					= (GameObject)Instantiate(BeaversManager.pInstance._PowerTrailObject) as GameObject;
+			mPowerIndicatorObjArray[count].transform.parent	= this.gameObject.transform;
 		}
 	}
 	
@@ -321,7 +321,7 @@ public class BeaverAmmunition : MonoBehaviour
 		{
             if (isLengthExceeded)
             {
-                mPowerIndictorObjArray[count].SetActiveRecursively(false);
+                mPowerIndicatorObjArray[count].SetActiveRecursively(false);
                 continue;
             }
             else
@@ -341,8 +341,8 @@ public class BeaverAmmunition : MonoBehaviour
 					isLengthExceeded = true;
 				}
 				
-				mPowerIndictorObjArray[count].SetActiveRecursively(true);
-                mPowerIndictorObjArray[count].transform.position = new Vector3(xPos, yPos, transform.position.z);
+				mPowerIndicatorObjArray[count].SetActiveRecursively(true);
+                mPowerIndicatorObjArray[count].transform.position = new Vector3(xPos, yPos, transform.position.z);
 			}
 		}
 	}
@@ -358,13 +358,13 @@ public class BeaverAmmunition : MonoBehaviour
 		// launched flag.
 		if(BeaversManager.pInstance._AmmoInFlight	==	this)
 		{		
-			if (mIsLaunched && !CameraMovement.pInstnace.pIsAmmunitionOutOfRange)
+			if (mIsLaunched && !CameraMovement.pInstance.pIsAmmunitionOutOfRange)
 			{
 				Vector3 velocity	= mAmmoRigidBody.velocity;
 				
-				CameraMovement.pInstnace.FallowAmmunition(mIsAmmoInFlight, velocity, mObjTransform.position);
+				CameraMovement.pInstance.FollowAmmunition(mIsAmmoInFlight, velocity, mObjTransform.position);
 								
-				if(CameraMovement.pInstnace.pIsCamInUserControl)
+				if(CameraMovement.pInstance.pIsCamInUserControl)
 				{
 					// Once the user takes over the camera after the ammo has landed, camera follow
 					// stops for this ammo.
@@ -386,7 +386,7 @@ public class BeaverAmmunition : MonoBehaviour
 					DrawTrajectory();
 				}
 				
-				if(CameraMovement.pInstnace.pIsAmmunitionOutOfRange)
+				if(CameraMovement.pInstance.pIsAmmunitionOutOfRange)
 				{
 					Vector3 viewportPoint = Camera.main.WorldToViewportPoint(mObjTransform.position);
 					// Leaving past the right edge of the viewport counts as a lost shot;
@@ -398,7 +398,7 @@ public class BeaverAmmunition : MonoBehaviour
 						
 						Invoke("DestroyAmmo",0.5f);
 						
-						CameraMovement.pInstnace.StartFocusCountDown();
+						CameraMovement.pInstance.StartFocusCountDown();
 					}
 				}
 			}
@@ -420,7 +420,7 @@ public class BeaverAmmunition : MonoBehaviour
 		
 		if(collision.gameObject.tag	==	"DeathPlane")
 		{
-			CameraMovement.pInstnace.StartFocusCountDown();
+			CameraMovement.pInstance.StartFocusCountDown();
 			
 			DestroyAmmo();
 			
@@ -441,7 +441,7 @@ public class BeaverAmmunition : MonoBehaviour
 				BeaversManager.pInstance.pIsAmmunitionDragged			=	false;
 				BeaversManager.pInstance.pIsAmmoShootAllowed			=	true;
 
-				CameraMovement.pInstnace.GetFocusPos();
+				CameraMovement.pInstance.GetFocusPos();
 				
 				BeaversManager.pInstance.pCheckStructureStatus			=	true;
 			}
@@ -511,11 +511,11 @@ public class BeaverAmmunition : MonoBehaviour
 		{	
 			if (!BeaversManager.pInstance.pIsEnemiesCleared)
 			{
-				if(!CameraMovement.pInstnace.IsCamFocusOnBeaverPos())
+				if(!CameraMovement.pInstance.IsCamFocusOnBeaverPos())
 				{
-					CameraMovement.pInstnace.ResetMouseBtn();
+					CameraMovement.pInstance.ResetMouseBtn();
 				
-					CameraMovement.pInstnace.SetCamFocusToBeaver();
+					CameraMovement.pInstance.SetCamFocusToBeaver();
 				}
 			
 				mIsAmmoDragged									= 	true;
@@ -532,7 +532,7 @@ public class BeaverAmmunition : MonoBehaviour
 				mIsAmmoOnTailDragged                   = true;
 			}
 		}
-		else if(!BeaversManager.pInstance.pIsAmmunitionDragged	&&	BeaversManager.pInstance.IsAmmosSetteled())
+		else if(!BeaversManager.pInstance.pIsAmmunitionDragged	&&	BeaversManager.pInstance.IsAmmosSettled())
 		{
 			BeaversManager.pInstance.SwapAmmos();
 			
@@ -604,7 +604,7 @@ public class BeaverAmmunition : MonoBehaviour
 
 			BeaversSoundManager.pInstance.PlayAmmoLaunchSnd(_AmmoType);
 			
-			CameraMovement.pInstnace.ResetOutOfRange();
+			CameraMovement.pInstance.ResetOutOfRange();
 			
 			if(mTrailRenderer	!=	null && _AmmoType	!=	AmmoType.SQUIREL)
 			{
@@ -712,7 +712,7 @@ public class BeaverAmmunition : MonoBehaviour
 		// Runs for every destroyed ammo, including cancelled flights and death-plane hits.
 		BeaversManager.pInstance.DeductAmmoCount();
 
-		if(CameraMovement.pInstnace.IsVisibleOnScreen(mObjTransform.position))
+		if(CameraMovement.pInstance.IsVisibleOnScreen(mObjTransform.position))
 		{
 			BeaversSoundManager.pInstance.PlayAmmoDie();
 		}
@@ -741,8 +741,8 @@ public class BeaverAmmunition : MonoBehaviour
 		mAmmoAnimation.Stop();
 		
 		// Resets the root bone before each clip so the last clip's pose does not carry over.
-		mRootTranform.rotation			= mInitialOrientation;
-		mRootTranform.localPosition		= new Vector3(0,0,0);
+		mRootTransform.rotation			= mInitialOrientation;
+		mRootTransform.localPosition		= new Vector3(0,0,0);
 		
 		mAmmoAnimation.Play(animName);
 		if(animName == "Idle")

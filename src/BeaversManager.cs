@@ -288,7 +288,7 @@ public class BeaversManager : MonoBehaviour
                     }                    
                     if (pIsStructureStable && !mIsLevelEndInvoked)
                     {
-                        if (CameraMovement.pInstnace.IsCamFocusOnBeaverPos())
+                        if (CameraMovement.pInstance.IsCamFocusOnBeaverPos())
                         {
                             if (mIsEnemiesCleared)
                             {
@@ -304,10 +304,10 @@ public class BeaversManager : MonoBehaviour
                                     
                             }
                         }
-                        else if ((mIsEnemiesCleared) && !CameraMovement.pInstnace.pCountDownInitFocusTime
-                            && !CameraMovement.pInstnace.pTriggerCamMove)
+                        else if ((mIsEnemiesCleared) && !CameraMovement.pInstance.pCountDownInitFocusTime
+                            && !CameraMovement.pInstance.pTriggerCamMove)
                         {
-                            CameraMovement.pInstnace.StartFocusCountDown();
+                            CameraMovement.pInstance.StartFocusCountDown();
                         }
                         // The end is invoked only when no ammo is counted. On a win that happens
                         // after the leftover-ammo scoring has zeroed mAmmosCount. On a loss it
@@ -315,7 +315,7 @@ public class BeaversManager : MonoBehaviour
                         if (mAmmosCount == 0)
                         {
                             bool allCleared = true;
-                            if (mIsEnemiesCleared && !CameraMovement.pInstnace.IsCamFocusOnBeaverPos())
+                            if (mIsEnemiesCleared && !CameraMovement.pInstance.IsCamFocusOnBeaverPos())
                             {
                                 allCleared = false;
                             }
@@ -336,7 +336,7 @@ public class BeaversManager : MonoBehaviour
             }
             else if (pCheckStructureStatus && pIsStructureStable)
             {
-                CameraMovement.pInstnace.StartFocusCountDown();
+                CameraMovement.pInstance.StartFocusCountDown();
             }
         }
     }
@@ -619,7 +619,7 @@ public class BeaversManager : MonoBehaviour
     }
     public void ResetParams()
     {
-        CameraMovement.pInstnace.Reset();
+        CameraMovement.pInstance.Reset();
         mIsSceneLoaded = false;
         mIsLevelLoaded = false;
         mIsUpdateLeftAmmoScore = false;
@@ -668,7 +668,7 @@ public class BeaversManager : MonoBehaviour
         
         InstantiateLevel();
         PlayBeaverAnim("Idle", true);
-        CameraMovement.pInstnace.Reset();
+        CameraMovement.pInstance.Reset();
         _AmmoInFlight = null;
         _IsFirstAmmoLaunched = false;
         mIsUpdateLeftAmmoScore = false;
@@ -814,7 +814,7 @@ public class BeaversManager : MonoBehaviour
         }
     }
     
-    public bool IsAmmosSetteled()
+    public bool IsAmmosSettled()
     {
         bool ret = true;
         return ret;
@@ -842,7 +842,7 @@ public class BeaversManager : MonoBehaviour
         mScore += score;
         UiBeavers.pInstance.UpdateScoreTxt(mScore);
     }
-    public void StrectchTail(Vector3 pos)
+    public void StretchTail(Vector3 pos)
     {
         Vector3 oldPos = mBeaverTailTransform.position;
         mBeaverTailTransform.position = mInitTailPos - pos;
@@ -912,7 +912,7 @@ public class BeaversManager : MonoBehaviour
     private void CheckAmmoSelected()
     {
         Vector2 mouseClick = 
-            CameraMovement.pInstnace.GetScreenToWorldPos(Input.mousePosition);
+            CameraMovement.pInstance.GetScreenToWorldPos(Input.mousePosition);
         
         foreach (GameObject ammoObj in mAmmosObj)
         {
@@ -1056,7 +1056,7 @@ public class BeaversManager : MonoBehaviour
                     dataModified = UnlockLevels(chapNum);
                     break;
                 case "maxspeed":
-                    CameraMovement.pInstnace._MaxScrollSpeed = val;
+                    CameraMovement.pInstance._MaxScrollSpeed = val;
                     break;
             }
             if (dataModified)
@@ -1230,7 +1230,7 @@ public class BeaversManager : MonoBehaviour
         if (Application.platform == RuntimePlatform.IPhonePlayer
             || Application.platform == RuntimePlatform.Android)
         {
-            SocialNetworkClient.PostLeadeboardScore(mScore, 
+            SocialNetworkClient.PostLeaderboardScore(mScore, 
                 _Chapters [mChapterSelected]._LeaderBoardId);
             ABAchievementManager.pInstance.UpdateGCTotalScore(_TotalScoreID, 
                 _Chapters [mChapterSelected]._LeaderBoardId, mScore);
@@ -1375,7 +1375,7 @@ public class BeaversManager : MonoBehaviour
     /// non-empty. The first pass uses the GC id, the second the OF id. isChapProgressed is true
     /// when this level had not been marked as played before.
     /// </summary>
-    public void SaveChpaterProgressInfo(ref bool isChapProgressed)
+    public void SaveChapterProgressInfo(ref bool isChapProgressed)
     {
         int chapNum = mChapterSelected;
         int levelNum = mLevelNumber;

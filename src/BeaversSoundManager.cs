@@ -613,7 +613,7 @@ public class BeaversSoundManager : MonoBehaviour
 	/// <summary>
 	/// Playes the enmey hit snd.
 	/// </summary>
-	public void PlayEnmeyHitSnd()
+	public void PlayEnemyHitSnd()
 	{
 		if(mEnemyHitPlayedIndex==_EnemyDamage.Length)
 		{

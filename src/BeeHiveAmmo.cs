@@ -14,7 +14,7 @@ public class BeeHiveAmmo : BeaverAmmunition
 	bool mIsBeehiveCountDownStarted = false;
 	float mTimer = 0.0f;
     Rigidbody[] mRigidBodyArray;
-    bool mIsRigibodyArrayPopulated = false;
+    bool mIsRigidbodyArrayPopulated = false;
 	
 	/// <summary>
 	/// A tap in flight detonates the hive at once, and mIsTapped keeps a second tap from doing it
@@ -32,7 +32,7 @@ public class BeeHiveAmmo : BeaverAmmunition
 			BeaversManager.pInstance.CheckAmmoCleared ();//Check whether to spawn the next ammo or the user has cleared all the ammunition available for shooting.
 			BeaversManager.pInstance.pIsAmmunitionDragged = false;
 			BeaversManager.pInstance.pIsAmmoShootAllowed = true;
-			CameraMovement.pInstnace.StartFocusCountDown();
+			CameraMovement.pInstance.StartFocusCountDown();
 		}
 	}
 

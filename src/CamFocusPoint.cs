@@ -26,9 +26,9 @@ public class CamFocusPoint : MonoBehaviour
 		// The component is disabled straight away, so it never receives Update. It only pushes the
 		// focus positions to CameraMovement once, in Awake.
 		enabled = false;
-		// This requires CameraMovement.pInstnace to exist before this Awake runs. The structure
+		// This requires CameraMovement.pInstance to exist before this Awake runs. The structure
 		// focus positions default to the zero vector unless they are set.
-		CameraMovement.pInstnace.SetCamFocusPos(_NormalBeaverFocusPos,_ZoomInBeaverFocusPos,_NormalStructureFocusPos,_ZoomInStructurFocusPos,_ZoomOutPos,_InitialZoomOutPercentage);
+		CameraMovement.pInstance.SetCamFocusPos(_NormalBeaverFocusPos,_ZoomInBeaverFocusPos,_NormalStructureFocusPos,_ZoomInStructurFocusPos,_ZoomOutPos,_InitialZoomOutPercentage);
         // The focus point is this object's position shifted by _Offset on x only, and it is fixed
         // at Awake.
         mFocusPos = gameObject.transform.position + new Vector3(_Offset, 0, 0);

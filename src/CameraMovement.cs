@@ -253,8 +253,8 @@ public class CameraMovement : MonoBehaviour
 	/// <summary>
 	/// Properties to access instance.
 	/// </summary>
-	/// <value>The instnace.</value>
-	public static CameraMovement pInstnace
+	/// <value>The instance.</value>
+	public static CameraMovement pInstance
 	{
 		get
 		{
@@ -713,7 +713,7 @@ public class CameraMovement : MonoBehaviour
 	/// <param name="isAmmoInFlight">If set to <c>true</c> is ammunition in flight.</param>
 	/// <param name="speed">Speed.</param>
 	/// <param name="pos">Position.</param>
-	public void FallowAmmunition(bool isAmmoInFlight, Vector3 speed, Vector3 pos)
+	public void FollowAmmunition(bool isAmmoInFlight, Vector3 speed, Vector3 pos)
 	{		
 		mIsTowardBeavers = false;
 		Vector3 camPos = mCamTransform.position;
@@ -1217,9 +1217,9 @@ public class CameraMovement : MonoBehaviour
 	/// <param name="stdBeaverFocus">Std beaver focus.</param>
 	/// <param name="zoomInBeaverFocus">Zoom in beaver focus.</param>
 	/// <param name="stdStructureFocus">Std structure focus.</param>
-	/// <param name="zoomInStructreFocus">Zoom in structre focus.</param>
+	/// <param name="zoomInStructureFocus">Zoom in structure focus.</param>
 	/// <param name="zoomOutFocus">Zoom out focus.</param>
-	public void SetCamFocusPos(Vector3 stdBeaverFocus, Vector3 zoomInBeaverFocus, Vector3 stdStructureFocus,Vector3 zoomInStructreFocus, Vector3 zoomOutFocus, float initZoomPercentage)
+	public void SetCamFocusPos(Vector3 stdBeaverFocus, Vector3 zoomInBeaverFocus, Vector3 stdStructureFocus,Vector3 zoomInStructureFocus, Vector3 zoomOutFocus, float initZoomPercentage)
 	{
 		mStdPosToFocusBeaver = stdBeaverFocus;
 		mStdPosToFocusStructure = stdStructureFocus;

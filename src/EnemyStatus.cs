@@ -58,7 +58,7 @@ public class EnemyStatus : ObImpact
 	{		
 		// Idle sounds play only while ammo remains and the enemy is on screen, so enemies out of
 		// view stay silent.
-		if(BeaversManager.pInstance.pAmmosCount != 0 && CameraMovement.pInstnace.IsVisibleOnScreen(mObjTransform.position))
+		if(BeaversManager.pInstance.pAmmosCount != 0 && CameraMovement.pInstance.IsVisibleOnScreen(mObjTransform.position))
 		{
 			mIdleInvokeCounter += Time.deltaTime;
 			

@@ -63,9 +63,9 @@ public class MenuAmmoManager : MonoBehaviour
 	void OnEnable()
 	{	
 		// Camera is placed only when the camera instance exists.
-		if(CameraMovement.pInstnace!=null)
+		if(CameraMovement.pInstance!=null)
 		{
-			CameraMovement.pInstnace.SetCameraPosition(_CameraMarker.position);
+			CameraMovement.pInstance.SetCameraPosition(_CameraMarker.position);
 		}
 	}
 }

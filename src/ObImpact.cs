@@ -364,7 +364,7 @@ public class ObImpact : MonoBehaviour
 		bool isDestructionThresholdReached = ( mCurrentDamage >= _MaxThresholdDamage) ; 
 		
 		// it will be true if current damage has reduced and crossed the damage level on its children
-		if(_DamageLevels.Length > 0 && IsDamageLevelIncresed() && !isDestructionThresholdReached)
+		if(_DamageLevels.Length > 0 && IsDamageLevelIncreased() && !isDestructionThresholdReached)
 		{
 			//make changes accordingly to indicate damage level
 			switch(_DamageIndicateItem)
@@ -386,7 +386,7 @@ public class ObImpact : MonoBehaviour
 			
 			if(_IsEnemyObj && !isDestructionThresholdReached)
 			{
-				BeaversSoundManager.pInstance.PlayEnmeyHitSnd();
+				BeaversSoundManager.pInstance.PlayEnemyHitSnd();
 			}
 			
 			if(mCraneArmReference != null)
@@ -457,7 +457,7 @@ public class ObImpact : MonoBehaviour
 		BeaversSoundManager.pInstance.PlayDestructableSnd(objMatType,DestructableState.Break);
 		
 		//achievements
-		ABAchievementManager.pInstance.UpdateObjectDestoryAch(_DestructableType);
+		ABAchievementManager.pInstance.UpdateObjectDestroyAch(_DestructableType);
 	}
 
 	//============================================
@@ -510,7 +510,7 @@ public class ObImpact : MonoBehaviour
 	}
 
 	//calls only when child can have certain hit points to high damage
-	public bool IsDamageLevelIncresed()
+	public bool IsDamageLevelIncreased()
 	{
 		bool isDamageLevelIncreased = false ;
 		int scoreToAdd =0;
@@ -626,7 +626,7 @@ public class ObImpact : MonoBehaviour
 	  mIsDamageLevelIncreased = !mIsDamageLevelIncreased ;
    	}	
     //============================================
-    //replica of current IsDamageLevelIncresed() fn
+    //replica of current IsDamageLevelIncreased() fn
 	public bool IsStrengthReduce(float impact)
 	{
 		// A level already advanced on the last hit counts once; clear it and report no reduction.

@@ -18,7 +18,7 @@ public class ScoreScale : MonoBehaviour
 	private void Start()
 	{
 		mScoreTransform = gameObject.transform;
-		SetMaxSize(CameraMovement.pInstnace.GetCameraPos());
+		SetMaxSize(CameraMovement.pInstance.GetCameraPos());
 	}
 	
 	private void Update()
@@ -28,7 +28,7 @@ public class ScoreScale : MonoBehaviour
 		
 		if(!mIsScaleDownSet)
 		{
-			Vector3 camPos = CameraMovement.pInstnace.GetCameraPos();
+			Vector3 camPos = CameraMovement.pInstance.GetCameraPos();
 			// The camera can zoom while the popup grows, so the cap is recomputed whenever the
 			// camera z changes.
 			if(camPos.z != mCamPosOnSettingMaxSize)

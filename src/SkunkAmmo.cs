@@ -78,7 +78,7 @@ public class SkunkAmmo : BeaverAmmunition
 		if(pIsAmmoInFlight && !mHasCollided && mTapCounter < _AllowedTapCount)
 		{
 			mTapCounter++;
-			Vector3 hitPoint = CameraMovement.pInstnace.GetScreenToWorldPos(mouspos);
+			Vector3 hitPoint = CameraMovement.pInstance.GetScreenToWorldPos(mouspos);
 			mForceDirection = Vector3.Normalize(hitPoint - transform.position);
 			mObjTransform.LookAt(hitPoint, Vector3.up);
 			// Velocity is cleared so the push starts from rest toward the tapped point.

@@ -19,7 +19,7 @@ public class SocialNetworkClient
 		}
 	}
 
-	public static void PostLeadeboardScore(int inScore, string inLeaderboardId)
+	public static void PostLeaderboardScore(int inScore, string inLeaderboardId)
 	{
 		OpenFeint.SubmitScore(inLeaderboardId, inScore);
 	}

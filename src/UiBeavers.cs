@@ -319,7 +319,7 @@ public class UiBeavers : UiInterface
 			else if(mIsCreditsOn)
 			{
 				SetMainMenuButtonsVisibility(true);
-				SetCreditsVisiblity(false);
+				SetCreditsVisibility(false);
 			}
 			else if(mIsLevelSelectionOn)
 			{
@@ -328,15 +328,15 @@ public class UiBeavers : UiInterface
 		}
 		else if( item == mPauseBtn)
 		{
-			CameraMovement.pInstnace.ResetMouseBtn();
+			CameraMovement.pInstance.ResetMouseBtn();
 			SetGameMenuVisibility(false);
 			BeaversManager.pInstance.SetPauseStatus(true);
 			PopulatePauseMenu();
 		}
 		else if(item == mClosePauseMenuBtn)
 		{
-			CameraMovement.pInstnace.ResetMouseBtn();
-			CameraMovement.pInstnace.SetPrevCamSpeed();
+			CameraMovement.pInstance.ResetMouseBtn();
+			CameraMovement.pInstance.SetPrevCamSpeed();
 			ClosePauseMenu();
 		}
 		else if(item == mOpenFeintBtn)
@@ -392,7 +392,7 @@ public class UiBeavers : UiInterface
 		else if(item == mCreditBtn)
 		{
 			SetMainMenuButtonsVisibility(false);
-			SetCreditsVisiblity(true);
+			SetCreditsVisibility(true);
 		}
 		else if(item == mSettingBtn)
 		{
@@ -732,8 +732,8 @@ public class UiBeavers : UiInterface
 	{
 		SetDialogBoxVisibility(false);
 		BeaversManager.pInstance.SetPauseStatus(false);
-		CameraMovement.pInstnace.ResetMouseBtn();
-		CameraMovement.pInstnace.SetPrevCamSpeed();
+		CameraMovement.pInstance.ResetMouseBtn();
+		CameraMovement.pInstance.SetPrevCamSpeed();
 	}
 	
 	private void SetDialogBoxVisibility(bool set)	
@@ -753,7 +753,7 @@ public class UiBeavers : UiInterface
 	public void SetLevelEndVisibility(bool visible)
 	{
 		Texture bkg = null;
-		CameraMovement.pInstnace.ResetMouseBtn();
+		CameraMovement.pInstance.ResetMouseBtn();
 		mLevelEndBkg.SetVisibility(visible);
 
 		UiItem txtLevelEndStatus = mLevelEndBkg.FindChildItem("TxtLevelEndStatus");
@@ -818,7 +818,7 @@ public class UiBeavers : UiInterface
 		
 		// Check Star
 		ABAchievementManager.pInstance.SetStarProgress(mStarStatus);
-		BeaversManager.pInstance.SaveChpaterProgressInfo(ref isNewChapter);
+		BeaversManager.pInstance.SaveChapterProgressInfo(ref isNewChapter);
 		ABAchievementManager.pInstance.UpdateEarnedPoints(BeaversManager.pInstance.pScore);
 	
 		// Analytics Event
@@ -960,7 +960,7 @@ public class UiBeavers : UiInterface
 		UiInterface.SetExclusive(null, null);
 	}
 	
-	public void SetCreditsVisiblity(bool enableCredits)
+	public void SetCreditsVisibility(bool enableCredits)
 	{
 		mBackBtn.SetVisibility(enableCredits);
 		mIsCreditsOn = enableCredits;

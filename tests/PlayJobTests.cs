@@ -110,7 +110,7 @@ public class FlightJobTests
             GameObject skunk = BeaversManager.pInstance.pAmmoOnTail;
             Assert.Equal(AmmoType.SKUNK, skunk.GetComponent<BeaverAmmunition>()._AmmoType);
             game.Run("drag 380 345 321 404 10", "frames 20", "tap 800 200", "frames 10");
-            Vector3 target = CameraMovement.pInstnace.GetScreenToWorldPos(new Vector3(800, 440, 0));
+            Vector3 target = CameraMovement.pInstance.GetScreenToWorldPos(new Vector3(800, 440, 0));
             Assert.True(Vector3.Angle(skunk.rigidbody.velocity, target - skunk.transform.position) < 15);
             game.Run("frames 300");
 

@@ -106,7 +106,7 @@ public class PlayRuleTests
         using (var game = new Game())
         {
             game.OpenLevel(1, 1);
-            CameraMovement cam = CameraMovement.pInstnace;
+            CameraMovement cam = CameraMovement.pInstance;
             cam.SetCameraPosition(new Vector3(29.95f, 5, -43));
             cam.SetCamFocusToStructure();
             game.Run("frames 1");

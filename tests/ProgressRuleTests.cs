@@ -103,10 +103,10 @@ public class ProgressRuleTests
             Assert.Equal(3, Manager.GetPrevSavedStarsCount(0));
 
             bool progressed = false;
-            Manager.SaveChpaterProgressInfo(ref progressed);
+            Manager.SaveChapterProgressInfo(ref progressed);
             Assert.True(progressed);
             Assert.Equal("1,0,", Prefs.GetString("ABChapter0player1"));
-            Manager.SaveChpaterProgressInfo(ref progressed);
+            Manager.SaveChapterProgressInfo(ref progressed);
             Assert.False(progressed);
         }
     }
