@@ -10,7 +10,7 @@ public class Recorder : UiInterface
     public override void ProcessClicked(UiItem item) { mEvents.Add("clicked " + item.GetName()); }
 }
 
-/// <summary>The rules of the game's own framework that the jobs rest on.</summary>
+/// <summary>The rules of the game's own framework that play rests on.</summary>
 public class FrameworkTests
 {
     [Fact]

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jobs of the menus, progress and services, each through the start program's scenes.</summary>
-public class MenuJobTests
+/// <summary>The menus, progress and services, each through the start program's scenes.</summary>
+public class MenuTests
 {
     [Fact]
     public void StartShowsTheMainMenuPlaysTheAmbientAndFliesTheMenuAmmo()

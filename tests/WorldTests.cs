@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The camera, sound, particles, the level's moving life and text to texture.</summary>
-public class WorldJobTests
+public class WorldTests
 {
     static Vector3 CameraPos { get { return Camera.main.transform.position; } }
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jobs of play, each through the start program's scenes and frame loop.</summary>
-public class PlayJobTests
+/// <summary>Play, each part through the start program's scenes and frame loop.</summary>
+public class PlayTests
 {
     [Fact]
     public void ALaunchedFishLeavesTheTailWithThePullsSpeedAndAShortPullCancels()
@@ -66,7 +66,7 @@ public class PlayJobTests
     }
 }
 
-public class FlightJobTests
+public class FlightTests
 {
     static int Count(string name)
     {
