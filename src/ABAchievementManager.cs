@@ -296,10 +296,8 @@ public class ABAchievementManager : MonoBehaviour
 
     int GetAchProgressValue(string inKey)
     {
-        int progressValue = 0;
         // Keys never stored count as zero progress.
-        progressValue = PreviewLabs.PlayerPrefs.GetInt(inKey, 0);        
-        return progressValue;
+        return PreviewLabs.PlayerPrefs.GetInt(inKey, 0);
     }
 
     void SetProgressValue(string inKey, int inValue)

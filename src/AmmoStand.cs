@@ -29,10 +29,9 @@ public class AmmoStand : MonoBehaviour
         mReplaceAmmoRef = go.GetComponent<BeaverAmmunition>();
         mReplaceAmmoRef.SetAlternateObjRef(this);
         ABAchievementManager.pInstance.UnlockAmmoAchievement(mReplaceAmmoRef._AmmoType);
-        int popStatus = 0;
         // The help pop-up for each ammo type shows only the first time; the flag is kept per type,
         // not per player.
-        popStatus  = PreviewLabs.PlayerPrefs.GetInt(mReplaceAmmoRef._AmmoType.ToString()+"PopUpStatus",0);
+        int popStatus = PreviewLabs.PlayerPrefs.GetInt(mReplaceAmmoRef._AmmoType.ToString()+"PopUpStatus",0);
 
         if(popStatus == 0)
         {            

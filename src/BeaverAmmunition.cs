@@ -166,10 +166,9 @@ public class BeaverAmmunition : MonoBehaviour
 			ABAchievementManager.pInstance.UnlockAmmoAchievement(_AmmoType);
 
 			//Help
-			int showHelp = 0;
 			// The help pop-up for each ammo type is shown once: the stored flag flips from 0 to 1
 			// after it is queued.
-			showHelp = PreviewLabs.PlayerPrefs.GetInt(_AmmoType.ToString() + "PopUpStatus", 0);
+			int showHelp = PreviewLabs.PlayerPrefs.GetInt(_AmmoType.ToString() + "PopUpStatus", 0);
 			if(showHelp == 0)
 			{
 				UiABHelp.pInstance.AddToAmmoHelpInstr(_AmmoType);
@@ -303,7 +302,7 @@ public class BeaverAmmunition : MonoBehaviour
 	{
         for (int count = 0; count < mPowerTrailArrayLength; count++)
 		{
-			mPowerIndicatorObjArray[count]					= (GameObject)Instantiate(BeaversManager.pInstance._PowerTrailObject) as GameObject;
+			mPowerIndicatorObjArray[count]					= (GameObject)Instantiate(BeaversManager.pInstance._PowerTrailObject);
 			mPowerIndicatorObjArray[count].transform.parent	= this.gameObject.transform;
 		}
 	}
@@ -328,7 +327,7 @@ public class BeaverAmmunition : MonoBehaviour
             {
                 // Samples the ballistic path at t = count / 45 seconds: y = vy*t - 4.9*t². At
                 // count 45, t = 1 and x moves by vx.
-                interval = (((float)count) / ((float)mTimeInterval));
+                interval = (float)count / mTimeInterval;
                 xValue = velocity.x * interval;
 
                 xPos = transform.position.x + xValue;

@@ -776,7 +776,7 @@ public class BeaversManager : MonoBehaviour
                 for (int i = 1; i < _Chapters[mChapterSelected + 1]._NumberOfLevels; i++)
                 {
                     saveString += ',';
-                    saveString += ((int)-1).ToString();
+                    saveString += (-1).ToString();
                 }
                 PreviewLabs.PlayerPrefs.SetString(_Chapters[mChapterSelected + 1]._SceneName, saveString);
             }
@@ -816,8 +816,7 @@ public class BeaversManager : MonoBehaviour
     
     public bool IsAmmosSettled()
     {
-        bool ret = true;
-        return ret;
+        return true;
     }
     
     public bool IsNextLevelAvailable()
@@ -938,7 +937,7 @@ public class BeaversManager : MonoBehaviour
     
     public bool IsAmmoLeft()
     {
-        return (mIdleAmmos.Count > 0 ? true : false);
+        return mIdleAmmos.Count > 0;
     }
     
     /// <summary>
@@ -1267,8 +1266,7 @@ public class BeaversManager : MonoBehaviour
         {
             for (int i = 1; i < lockedInfo.Length; i++)
             {
-                int starCount = -1;
-                starCount = GetStars(i, 0);
+                int starCount = GetStars(i, 0);
                 if (starCount > -1)
                 {
                     lockedInfo[i] = true;    
@@ -1347,16 +1345,16 @@ public class BeaversManager : MonoBehaviour
     }
     /// <summary>
     /// Reads one level's stars straight from the saved string, or returns -1 when the chapter has
-    /// no save. LeveIdx is 0-based and must be within the saved entry count.
+    /// no save. levelIdx is 0-based and must be within the saved entry count.
     /// </summary>
-    public int GetStars(int chapterIdx, int LeveIdx)
+    public int GetStars(int chapterIdx, int levelIdx)
     {
         if (PreviewLabs.PlayerPrefs.HasKey(_Chapters[chapterIdx]._SceneName))
         {
             string saveString = PreviewLabs.PlayerPrefs.GetString(
                 _Chapters[chapterIdx]._SceneName);
             string[] starsData = saveString.Split(new Char[]{','});
-            return int.Parse(starsData[LeveIdx]);
+            return int.Parse(starsData[levelIdx]);
         }
         return -1;
     }
@@ -1379,14 +1377,14 @@ public class BeaversManager : MonoBehaviour
     {
         int chapNum = mChapterSelected;
         int levelNum = mLevelNumber;
-        bool isND = true;
+        bool isGCPass = true;
         for (int i = 2; i > 0; i--)
         {
             // Fixed size of 20, so a chapter with more than 20 levels would overflow this buffer.
             int[] levelsPlayedInfo = new int[20];
             string infotoSave = null;
             string id = null;
-            if (isND)
+            if (isGCPass)
             {
                 id = ABAchievementManager.pInstance.GetGCPlayerId();
             }
@@ -1394,9 +1392,9 @@ public class BeaversManager : MonoBehaviour
             {
                 id = ABAchievementManager.pInstance.GetOFPlayerId();
             }
-            // isND is cleared after the id is chosen, so the next pass reads the OF id; the
+            // isGCPass is cleared after the id is chosen, so the next pass reads the OF id; the
             // achievement call below asks i which network this pass is.
-            isND = false;
+            isGCPass = false;
             string chap = null;
             if (string.IsNullOrEmpty(id))
             {

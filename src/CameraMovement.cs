@@ -1364,11 +1364,11 @@ public class CameraMovement : MonoBehaviour
 		// the same vertical field of view. Example: 38 at 16:9 gives about 21.4.
 		if(Screen.width > Screen.height)
 		{
-			deviceAspectRatio = (float)Screen.width / (float)Screen.height; 
+			deviceAspectRatio = (float)Screen.width / Screen.height; 
 		}
 		else
 		{
-			deviceAspectRatio = (float)Screen.height / (float)Screen.width; 
+			deviceAspectRatio = (float)Screen.height / Screen.width; 
 		}
 
 		mCamera.fieldOfView = _HorizantalFOV / deviceAspectRatio;

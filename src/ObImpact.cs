@@ -274,7 +274,7 @@ public class ObImpact : MonoBehaviour
 		{
 			// Sound plays only for surviving objects and only above the sound threshold.
 			ObjectType objMatType = ObjectType.NONE ;
-			DestructableState pObjectState = DestructableState.None;	
+			DestructableState objectState = DestructableState.None;	
 			
 			if(_DestructableType == ObjectType.WOOD || _DestructableType == ObjectType.TNT || _DestructableType == ObjectType.WOODENLOG  || _DestructableType == ObjectType.CARDBOARD)
 			{
@@ -296,7 +296,7 @@ public class ObImpact : MonoBehaviour
 				// with both flags set, and clears them so later hits play the plain sound.
 				if(mIsStrengthStatusSet && mIsDamageLevelIncreased)
                 {
-                    pObjectState = DestructableState.StrengthReduce;
+                    objectState = DestructableState.StrengthReduce;
                     SetStrengthStatus();
                 }
 			}
@@ -321,12 +321,12 @@ public class ObImpact : MonoBehaviour
 					{
 						if(aImpact.mIsDamageLevelIncreased)
 						{
-							pObjectState = DestructableState.StrengthReduce;
+							objectState = DestructableState.StrengthReduce;
 						}
 					}
 					else if(aImpact.IsStrengthReduce(pImpactForce))
 					{
-						pObjectState = DestructableState.StrengthReduce;
+						objectState = DestructableState.StrengthReduce;
 					}
 
 				}
@@ -341,7 +341,7 @@ public class ObImpact : MonoBehaviour
 				}
 				else
 				{
-					BeaversSoundManager.pInstance.PlayDestructableSnd(objMatType,pObjectState);	
+					BeaversSoundManager.pInstance.PlayDestructableSnd(objMatType,objectState);	
 				}
 			}
 			

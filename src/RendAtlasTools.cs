@@ -74,7 +74,7 @@ public class GrTextDelayRenderer : MonoBehaviour
 	public void AddDelayedRender(Camera cam, GUIText guitext, string intext, TextAlignment textAlignment, RenderTexture inTexture, GUITexture bkgTexture)
 	{
 		// At most 30 entries per frame. Extra requests are logged and dropped without rendering.
-		if(mNumDelayedIndex < 30)
+		if(mNumDelayedIndex < mRenderList.Length)
 		{
 			if(mRenderList[mNumDelayedIndex] == null)
 			{

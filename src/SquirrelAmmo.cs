@@ -75,7 +75,7 @@ public class SquirrelAmmo : BeaverAmmunition
 	{
 		if(_ReleaseParticles != null)
 		{
-			mSpeedTrail = PrParticleManager.pInstance.CreateParticle(_ReleaseParticles, _ReleaseParticlePriority, mObjTransform.position) as GameObject;
+			mSpeedTrail = PrParticleManager.pInstance.CreateParticle(_ReleaseParticles, _ReleaseParticlePriority, mObjTransform.position);
 			if(mSpeedTrail != null)
 			{
 				// Parented so the trail follows the squirrel.

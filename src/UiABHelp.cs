@@ -130,8 +130,8 @@ public class UiABHelp : UiInterface
 			mHelpImages.SetTexture(helpInstr._HelpTexture);
 			mHelpInstruction.SetTextByID(helpInstr._HelpTextId, helpInstr._HelpText);			
 		}
-		mNextHelpBtn.SetVisibility(mInstrCounter < (mHelpTexList.Count-1)? true : false);
-		mPrevInstrBtn.SetVisibility(mInstrCounter > 0? true : false);
+		mNextHelpBtn.SetVisibility(mInstrCounter < (mHelpTexList.Count-1));
+		mPrevInstrBtn.SetVisibility(mInstrCounter > 0);
 	}
 	
 	public void AddToTexList(HelpInstruction instr)
@@ -154,9 +154,8 @@ public class UiABHelp : UiInterface
 		if(helpInstr != null)
 		{
 			AddToTexList(helpInstr);
-			int swapPopUpCount = 0;
 			// Counts ammo help popups shown so far, stored across sessions.
-			swapPopUpCount = PreviewLabs.PlayerPrefs.GetInt("SwapAmmoPopUpStatus", 0);
+			int swapPopUpCount = PreviewLabs.PlayerPrefs.GetInt("SwapAmmoPopUpStatus", 0);
 			
 			if(swapPopUpCount >= 0 && swapPopUpCount < _SwapAmmoPopUpCondition)
 			{

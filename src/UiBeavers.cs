@@ -117,7 +117,7 @@ public class UiBeavers : UiInterface
 
 	public override void Awake() 
 	{
-		float aspectRatio = (float)Screen.width / (float)Screen.height;
+		float aspectRatio = (float)Screen.width / Screen.height;
 
 		if(_AspectRatio == UiAspectRatio.AspectRatio_3x2 && aspectRatio >= 1.6)	
 		{
@@ -374,16 +374,16 @@ public class UiBeavers : UiInterface
 			#endif
 			if(iPhoneSettings.internetReachability != iPhoneNetworkReachability.NotReachable)
 			{
-				string isMoreAppsAvailable = null;
+				string moreAppsLink = null;
 		
-				if(isMoreAppsAvailable == null)
+				if(moreAppsLink == null)
 				{
-					isMoreAppsAvailable = _DroidMoreAppsLink;
+					moreAppsLink = _DroidMoreAppsLink;
 				} 
 		
-				if(isMoreAppsAvailable != null)
+				if(moreAppsLink != null)
 				{
-					Application.OpenURL(isMoreAppsAvailable);
+					Application.OpenURL(moreAppsLink);
 				}
 			}
 
@@ -418,7 +418,7 @@ public class UiBeavers : UiInterface
 	
 	public void ShowGenericDB(string displayMsg, string yesMsg, string noMsg)	
 	{
-		mGenericDB = (GameObject)GameObject.Instantiate((GameObject)RsResourceManager.LoadAssetFromResources("PfUiGenericDB"));
+		mGenericDB = (GameObject)GameObject.Instantiate(RsResourceManager.LoadAssetFromResources("PfUiGenericDB"));
 		mGenericDBScript = mGenericDB.GetComponent<UiGenericDB>();
 		mGenericDBScript.SetText(displayMsg, false);
 		
@@ -704,7 +704,7 @@ public class UiBeavers : UiInterface
 	{
 		if(mDialogBox == null)
 		{
-			mDialogBox = (GameObject)GameObject.Instantiate((GameObject)RsResourceManager.LoadAssetFromResources("PfUiGenericDB"));
+			mDialogBox = (GameObject)GameObject.Instantiate(RsResourceManager.LoadAssetFromResources("PfUiGenericDB"));
 			mDBScript = mDialogBox.GetComponent<UiGenericDB>();
 			mDBScript._MessageObject = this.gameObject;
 			mDBScript.SetButtonVisibility(true, true, false, false);
@@ -1164,11 +1164,11 @@ public class UiBeavers : UiInterface
 		SetSlideInfo(_LevelSlideInfo, isSlideIn);
 	}
 	
-	public int GetChapterNumber(int chapterNumber)
+	public int GetChapterNumber(int nameId)
 	{
 		for(int i = 0;i < _ChapterIconTextures.Length;i++)
 		{
-			if(_ChapterIconTextures[i]._NameId == chapterNumber)
+			if(_ChapterIconTextures[i]._NameId == nameId)
 			{
 				return i;
 			}
@@ -1194,8 +1194,7 @@ public class UiBeavers : UiInterface
 		
 		if(backItem == null)
 		{
-			bool isQuitAvailable = false;
-			isQuitAvailable = (mPlayBtn.IsVisible()) && (mGenericDB == null);
+			bool isQuitAvailable = (mPlayBtn.IsVisible()) && (mGenericDB == null);
 			if(isQuitAvailable && IsLoadingGearsOn())
 			{
 				isQuitAvailable = false;
