@@ -245,13 +245,13 @@ public class BeaversSoundManager : MonoBehaviour
 	/// <param name="state">State(Fall,HitTround,Break,Tilt).</param>
 	void PlayMetalSFX(DestructableState state)
 	{		
-		SoundInfo _sndObj=null;
+		SoundInfo sndObj=null;
 		switch(state)
 		{
 		case DestructableState.Break:
 			// The index walks the array in order and reshuffles once every clip has played, so no
 			// clip repeats until the whole set has been used. The array must not be empty.
-			_sndObj=_MetalSFX._MetalSnd._Break[mMetalBreakPlayedIndex];
+			sndObj=_MetalSFX._MetalSnd._Break[mMetalBreakPlayedIndex];
 			mMetalBreakPlayedIndex++;
 			if(mMetalBreakPlayedIndex==_MetalSFX._MetalSnd._Break.Length)
 			{
@@ -265,12 +265,12 @@ public class BeaversSoundManager : MonoBehaviour
 			// _TiltSoundTime has elapsed, for example 0.5 s.
 			if(mMetalTiltSndTimer<=0)//play the tilt sound only once the metal tilt timer has run out
 			{
-				_sndObj=_MetalSFX._MetalSnd._Tilt;
+				sndObj=_MetalSFX._MetalSnd._Tilt;
 				mMetalTiltSndTimer=_TiltSoundTime;
 			}
 			break;
 		case DestructableState.Fall:
-			_sndObj=_MetalSFX._MetalSnd._Fall[mMetalFallPlayedIndex];
+			sndObj=_MetalSFX._MetalSnd._Fall[mMetalFallPlayedIndex];
 			mMetalFallPlayedIndex++;
 			if(mMetalFallPlayedIndex==_MetalSFX._MetalSnd._Fall.Length)
 			{
@@ -280,19 +280,19 @@ public class BeaversSoundManager : MonoBehaviour
 			}
 			break;
 		case DestructableState.HitGround:
-			_sndObj=_MetalSFX._MetalSnd._HitGround;
+			sndObj=_MetalSFX._MetalSnd._HitGround;
 			break;
 
 		case DestructableState.StrengthReduce:
 			// StrengthReduce uses a metal-only clip. Wood has no such case, so it stays silent for
 			// this state.
-			_sndObj=_MetalSFX._StrengthReduce;
+			sndObj=_MetalSFX._StrengthReduce;
 			break;
 		}
 		
-		if(_sndObj!=null)
+		if(sndObj!=null)
 		{
-			PlaySnd(_sndObj);
+			PlaySnd(sndObj);
 		}
 	}
 	
@@ -302,13 +302,13 @@ public class BeaversSoundManager : MonoBehaviour
 	/// <param name="state">State i.e break fall tilt etc.</param>
 	void PlayWoodSFX(DestructableState state)
 	{
-		SoundInfo _sndObj=null;
+		SoundInfo sndObj=null;
 		switch(state)
 		{
 		case DestructableState.Break:
 			// The same no-repeat cycling applies here, and the wood break array must contain at
 			// least one clip.
-			_sndObj=_WoodSFX._WoodSnd._Break[mWoodBreakPlayedIndex];
+			sndObj=_WoodSFX._WoodSnd._Break[mWoodBreakPlayedIndex];
 			mWoodBreakPlayedIndex++;
 			if(mWoodBreakPlayedIndex==_WoodSFX._WoodSnd._Break.Length)
 			{
@@ -320,12 +320,12 @@ public class BeaversSoundManager : MonoBehaviour
 		case DestructableState.Tilt:
 			if(mWoodTiltSndTimer<=0)//play the tilt sound only once the wood tilt timer has run out
 			{
-				_sndObj=_WoodSFX._WoodSnd._Tilt;
+				sndObj=_WoodSFX._WoodSnd._Tilt;
 				mWoodTiltSndTimer=_TiltSoundTime;
 			}
 			break;
 		case DestructableState.Fall:
-			_sndObj=_WoodSFX._WoodSnd._Fall[mWoodFallPlayedIndex];
+			sndObj=_WoodSFX._WoodSnd._Fall[mWoodFallPlayedIndex];
 			mWoodFallPlayedIndex++;
 			if(mWoodFallPlayedIndex==_WoodSFX._WoodSnd._Fall.Length)
 			{
@@ -335,13 +335,13 @@ public class BeaversSoundManager : MonoBehaviour
 			}
 			break;
 		case DestructableState.HitGround:
-			_sndObj=_WoodSFX._WoodSnd._HitGround;
+			sndObj=_WoodSFX._WoodSnd._HitGround;
 			break;			
 		}
 		
-		if(_sndObj!=null)
+		if(sndObj!=null)
 		{
-			PlaySnd(_sndObj);
+			PlaySnd(sndObj);
 		}
 	}
 	
@@ -454,18 +454,18 @@ public class BeaversSoundManager : MonoBehaviour
 	/// <param name="tension">Tension.</param>
 	public void PlayTailTension(float tension)
 	{
-		SoundInfo _sndInfoObj=null;
+		SoundInfo sndInfoObj=null;
 		// Tension above 0.5 picks the strong launch sound. Exactly 0.5 and anything below it picks
 		// the weak one.
 		if(tension>0.5f)
 		{
-			_sndInfoObj=_LaunchStrong;
+			sndInfoObj=_LaunchStrong;
 		}else
 		{
-			_sndInfoObj=_LaunchWeak;
+			sndInfoObj=_LaunchWeak;
 		}
 		
-		PlaySnd (_sndInfoObj);
+		PlaySnd (sndInfoObj);
 	}
 
 	/// <summary>
@@ -611,7 +611,7 @@ public class BeaversSoundManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Playes the enmey hit snd.
+	/// Plays the enemy hit snd.
 	/// </summary>
 	public void PlayEnemyHitSnd()
 	{
@@ -665,41 +665,41 @@ public class BeaversSoundManager : MonoBehaviour
 	/// <param name="type">Ammo type.</param>
 	public void PlayAmmoLaunchSnd(AmmoType type)
 	{
-		SoundInfo _snd=null;
+		SoundInfo snd=null;
 		switch (type)
 		{
 		case AmmoType.FISH:
-			_snd= _FishLaunchSnd;
+			snd= _FishLaunchSnd;
 			break;
 		case AmmoType.BEEHIVE:
-			_snd= _BeehiveLaunchSnd;
+			snd= _BeehiveLaunchSnd;
 			break;
 		case AmmoType.SKUNK:
-			_snd= _SkunkLaunchSnd;
+			snd= _SkunkLaunchSnd;
 			break;
 		case AmmoType.RABBIT:
-			_snd= _RabbitLaunchSnd;
+			snd= _RabbitLaunchSnd;
 			break;
 		case AmmoType.MOOSE:
-			_snd= _MooseLaunchSnd;
+			snd= _MooseLaunchSnd;
 			break;
 		case AmmoType.SQUIREL:
-			_snd= _SquirrelLaunchSnd;
+			snd= _SquirrelLaunchSnd;
 			break;
 		case AmmoType.SMALL_RABBIT:
-			_snd= _SmallRabbitLaunchSnd;
+			snd= _SmallRabbitLaunchSnd;
 			break;
 		default:
 			break;
 		}
-		if(_snd!=null)
+		if(snd!=null)
 		{
             // This call passes no owner object, so its kill events are not routed through this
             // manager.
-            SnIChannel _snIChanObj=SnChannel.Play(_snd._Clip,_snd._Pool,_snd._Priority,false);
-            if (_snIChanObj != null)
+            SnIChannel snIChanObj=SnChannel.Play(snd._Clip,snd._Pool,snd._Priority,false);
+            if (snIChanObj != null)
             {
-                _snIChanObj.pLoop = false;
+                snIChanObj.pLoop = false;
             }
 		}
 
@@ -718,11 +718,11 @@ public class BeaversSoundManager : MonoBehaviour
 	/// <param name="sndArray">Array of SoundInfo class to shuffle</param>
 	void ShuffleClips( ref SoundInfo[] sndArray )
 	{
-		int _length = sndArray.Length;
-		List<int> pool = new List<int>(_length);
+		int length = sndArray.Length;
+		List<int> pool = new List<int>(length);
 		//to store indices in the list
 		
-		for (int i = 0; i < _length; ++i)
+		for (int i = 0; i < length; ++i)
 			pool.Add(i);
 		//now loop and take random indexes from list and set them to element of array
 
@@ -777,25 +777,25 @@ public class BeaversSoundManager : MonoBehaviour
 	/// <param name="isMetalSnd">If set to <c>true</c> is scene should play metal ambience such as machines.</param>
 	public void PlayAmbient(bool isMenuAmbient,bool isMetalSnd)
 	{
-		SoundInfo _AmbientToPlay=null;
-		bool _loopAmbient = false;
+		SoundInfo ambientToPlay=null;
+		bool loopAmbient = false;
 		// The menu ambient plays once and rearms the idle timer, which makes Update replay it
 		// after _MenuAmbientTriggerTime.
 		if(isMenuAmbient)
 		{
-			_AmbientToPlay=_MenuAmbient;
-			_loopAmbient=false;
+			ambientToPlay=_MenuAmbient;
+			loopAmbient=false;
 			mMenuAmbientTimer=_MenuAmbientTriggerTime;
 		}else if(isMetalSnd)
 		{
 			if(mIsMachinesPresent)
 			{
-				_AmbientToPlay=_MachinesPresent;
+				ambientToPlay=_MachinesPresent;
 			}else
 			{
-				_AmbientToPlay=_MachinesAbsent;
+				ambientToPlay=_MachinesAbsent;
 			}
-			_loopAmbient=false;
+			loopAmbient=false;
 			// Clearing the menu timer stops the menu ambient from cutting in over the machines
 			// sound.
 			mMenuAmbientTimer=0;
@@ -803,26 +803,26 @@ public class BeaversSoundManager : MonoBehaviour
 		else
 		{
 			// Chapters 0, 1 and 2 each have their own ambient. Any other chapter leaves
-			// _AmbientToPlay null, and the _Clip access below then fails.
+			// ambientToPlay null, and the _Clip access below then fails.
 			switch(BeaversManager.pInstance.pChapterSelected)
 			{
 			case 0:
-				_AmbientToPlay=_ForestCalmAmbient;
+				ambientToPlay=_ForestCalmAmbient;
 				break;
 			case 1:
-				_AmbientToPlay=_LaunchPadAmbient;
+				ambientToPlay=_LaunchPadAmbient;
 				break;
 			case 2:
-				_AmbientToPlay=_LunarAmbient;
+				ambientToPlay=_LunarAmbient;
 				break;
 			}
-			_loopAmbient=true;
+			loopAmbient=true;
 		}
 
-		if(_AmbientToPlay._Clip!=null)
+		if(ambientToPlay._Clip!=null)
 		{
-			SnIChannel _AmbientIChan=SnChannel.Play(_AmbientToPlay._Clip,_AmbientToPlay._Pool,_AmbientToPlay._Priority,true,gameObject);
-			_AmbientIChan.pLoop=_loopAmbient;
+			SnIChannel ambientIChan=SnChannel.Play(ambientToPlay._Clip,ambientToPlay._Pool,ambientToPlay._Priority,true,gameObject);
+			ambientIChan.pLoop=loopAmbient;
 		}
     }
 
@@ -872,8 +872,8 @@ public class BeaversSoundManager : MonoBehaviour
 
     public void PlayIntroSnd()
     {
-        SnIChannel _introSndChan = SnChannel.Play(_IntroSceneSnd._Clip, _IntroSceneSnd._Pool, true);
-        _introSndChan.pLoop = false;
+        SnIChannel introSndChan = SnChannel.Play(_IntroSceneSnd._Clip, _IntroSceneSnd._Pool, true);
+        introSndChan.pLoop = false;
 		// Clearing the menu timer stops the menu ambient from replaying over the intro.
 		mMenuAmbientTimer=0;
     }
